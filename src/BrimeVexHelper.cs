@@ -32,7 +32,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 LVMeteringSettings moduleSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
                 LVMeterEmsType meterType = new LVMeterEmsType("", 0, new LVMeterNoneFunction());
-                LVMeteringModule currentModule = BrimeVex.GetApp().Module;
+                BrimeVexModule currentModule = BrimeVex.GetApp().Module;
                 LVMeteringModuleForm meteringForm = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
                 Meter[] meterTab = new Meter[18];
                 int[] tempSettingIndex = new int[18];

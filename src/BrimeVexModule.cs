@@ -67,7 +67,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 module = new BrimeVexModule(  (IntPtr)Convert.ToInt32(args[1]), acqPort) ; 
                 module.ClientPort = clientPort ; 
                 module.Initialize();
-                app = new BrimeVex(module, args[0], args[1], Convert.ToInt32(args[4]));
+                app = new BrimeVex(module, args[0], args[1], args.Length > 4 ? Convert.ToInt32(args[4]) : 0);
             }
             // partie jouee lorsque l'instrument capture est appele
             // manuellement par l'utilisateur (rien ne communique
@@ -81,16 +81,18 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 app = new BrimeVex(module, "tcp://localhost:" + 9165.ToString() + "/GarmeTecAcq.rem", "", 0);
             }
 
+            // Without arguments the index is 0, the default of the form and the settings.
+            int index9063 = args.Length > 3 ? Convert.ToInt32(args[3]) : 0;
             // Fenetre : gestion de l'index 9063
-            ((LVMeteringModuleForm)module.ModuleForm).SetModule9063Index( Convert.ToInt32(args[3]) ) ; 
+            ((LVMeteringModuleForm)module.ModuleForm).SetModule9063Index( index9063 ) ; 
             // The index is set on both the form and the module. InitializeData reads the module's
             // copy to choose its data provider, so this must run before StartThreads.
-            module.SetModule9063Index( Convert.ToInt32(  args[3])  )  ;
+            module.SetModule9063Index( index9063  )  ;
 
             // The interface controller is looked up by the same index, so it matches the device
             // whose data is displayed.
             LVEmsDaiController daiController = (LVEmsDaiController) module.AcqFactory.GetMultiInstanceOf(
-                typeof(IEmsDaiController), Convert.ToInt32(args[3])) ; 
+                typeof(IEmsDaiController), index9063) ; 
 
             // In standalone mode no host window owns the form, so it needs its own taskbar entry.
             if (daiController.GetConnectionMode() == ModuleConnectionMode.Standalone)

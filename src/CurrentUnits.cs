@@ -146,4 +146,70 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
     }
     #endregion
+    #region Class MeterUnitsCurrentAC
+
+    /// <summary>
+    /// Class MeterUnitsCurrentAC
+    /// </summary>
+    public class MeterUnitsCurrentAC : MeterUnits
+    {
+        /// <summary>
+        /// Constructor of class MeterUnitsCurrentAC
+        /// </summary>
+        public MeterUnitsCurrentAC()
+            : base()
+        {
+            // The CF and THD current classes use these same 0.5, 2.5 and 8.0 ranges.
+            AddUnit("", "A", DeviceType.Numeric, true);
+            AddUnit("0.5", "A", DeviceType.Analogic, true);
+            AddUnit("2.5", "A", DeviceType.Analogic, false);
+            AddUnit("8.0", "A", DeviceType.Analogic, false);
+        }
+
+        /// <summary>
+        /// Convert a value in another value
+        /// </summary>
+        /// <param name="val">The value to convert</param>
+        /// <param name="unitFrom">Units used by the value</param>
+        /// <param name="unitTo">Units expected by the result</param>
+        /// <returns>The converted value</returns>
+        public override double Convert(double val, int unitFrom, int unitTo)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+    }
+    #endregion
+    #region Class MeterUnitsCurrent_AI
+
+    /// <summary>
+    /// Class MeterUnitsCurrent_AI
+    /// </summary>
+    public class MeterUnitsCurrent_AI : MeterUnits
+    {
+        /// <summary>
+        /// Constructor of class MeterUnitsCurrent_AI
+        /// </summary>
+        public MeterUnitsCurrent_AI()
+            : base()
+        {
+            // The same 10.0, 2.0 and 0.5 ranges as MeterUnitsCurrent_AI_CF, with the unit text.
+            AddUnit("", "A", DeviceType.Numeric, true);
+            AddUnit("10.0", "A", DeviceType.Analogic, true);
+            AddUnit("2.0", "A", DeviceType.Analogic, false);
+            AddUnit("0.5", "A", DeviceType.Analogic, false);
+        }
+
+        /// <summary>
+        /// Convert a value in another value
+        /// </summary>
+        /// <param name="val">The value to convert</param>
+        /// <param name="unitFrom">Units used by the value</param>
+        /// <param name="unitTo">Units expected by the result</param>
+        /// <returns>The converted value</returns>
+        public override double Convert(double val, int unitFrom, int unitTo)
+        {
+            throw new Exception("The method or operation is not implemented.");
+        }
+    }
+    #endregion
 }

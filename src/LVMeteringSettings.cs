@@ -21,7 +21,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
             NbVisibleRow,
             NbVisibleColumn,
             RefreshMode,
-            Layout1
+            Layout1,
+            NbVisibleCol = NbVisibleColumn,
+            MeterPosition = Layout1,
+            // Ids 4 and 5 are added by BrimeVexSettings; 4 is the sampling window.
+            Accuracy = 4,
+            FundamentalFreq
         }
 
         public enum RefreshMode
