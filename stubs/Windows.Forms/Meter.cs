@@ -98,22 +98,22 @@ namespace RaltaLia.Windows.Forms
 			control.DragDrop += delegate(object sender, DragEventArgs e) { OnDragDrop(e); };
 			control.DragLeave += delegate(object sender, EventArgs e) { OnDragLeave(e); };
 			control.MouseUp += new MouseEventHandler(this.OnChildMouseUp);
-			control.Margin = Padding.Empty;
-			if (control is Button)
-			{
-				((Button)control).FlatStyle = FlatStyle.Flat;
-				control.Font = new Font(FontFamily.GenericSansSerif, 7f);
-			}
+			Button button = control as Button;
 			Label label = control as Label;
-			if (label != null)
+			if (button != null)
 			{
-				label.TextAlign = align;
-				label.AutoEllipsis = true;
+				button.FlatStyle = FlatStyle.Flat;
+				button.Font = new Font(FontFamily.GenericSansSerif, 7f);
 			}
 			else
 			{
 				// Presses on the body (not on the buttons) are the meter's own, e.g. to drag it.
 				control.MouseDown += delegate(object sender, MouseEventArgs e) { OnMouseDown(e); };
+			}
+			if (label != null)
+			{
+				label.TextAlign = align;
+				label.AutoEllipsis = true;
 			}
 			Controls.Add(control);
 		}
