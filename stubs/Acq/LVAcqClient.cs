@@ -90,27 +90,19 @@ namespace RaltaLia.Acq
 	public class LVBasicAcqDataProvider : MarshalByRefObject, IAcqDataProvider
 	{
 		private Type mDataType;
-		private int mIndex;
 		private int mCount = 1;
 		private ArrayList mPending = new ArrayList();
 		private LVAcqData[] mLatest;
 
-		/// <summary>Receive dataType packets of interface index, count of them per batch.</summary>
+		/// <summary>Receive dataType packets, count of them per batch; the service created the provider for the interface index.</summary>
 		public void InitDataReception(Type dataType, int index, int count)
 		{
 			lock (this)
 			{
 				mDataType = dataType;
-				mIndex = index;
 				mCount = count;
 				mPending.Clear();
 			}
-		}
-
-		/// <summary>The interface index set by InitDataReception.</summary>
-		public int Index
-		{
-			get { return mIndex; }
 		}
 
 		/// <summary>Takes one packet; packets of another type are ignored. A full batch replaces the one not yet read.</summary>

@@ -11,9 +11,21 @@ namespace WeifenLuo.WinFormsUI.Docking
 	public enum DockState { Document }
 	public enum DocumentStyle { DockingSdi }
 
-	/// <summary>Panel that shows the content docked in it.</summary>
+	/// <summary>Panel that shows the content docked in it, in place of the MDI client area of its form.</summary>
 	public class DockPanel : Panel
 	{
+		internal void AddContent(DockContent content)
+		{
+			foreach (Control control in Parent.Controls)
+			{
+				if (control is MdiClient)
+				{
+					control.Visible = false;
+				}
+			}
+			Controls.Add(content);
+		}
+
 		public bool DockTabStatusDocument { get; set; }
 		public bool DockTabStatusToolWindow { get; set; }
 		public object ActiveAutoHideContent { get; set; }
@@ -37,7 +49,7 @@ namespace WeifenLuo.WinFormsUI.Docking
 			TopLevel = false;
 			FormBorderStyle = FormBorderStyle.None;
 			Dock = DockStyle.Fill;
-			dockPanel.Controls.Add(this);
+			dockPanel.AddContent(this);
 			Show();
 		}
 	}
