@@ -23,6 +23,8 @@ namespace WeifenLuo.WinFormsUI.Docking
 					control.Visible = false;
 				}
 			}
+			// Docked last, the panel fills the space the form's other docked controls leave.
+			BringToFront();
 			Controls.Add(content);
 		}
 
@@ -44,9 +46,11 @@ namespace WeifenLuo.WinFormsUI.Docking
 	{
 		public DockAreas DockAreas { get; set; }
 
+		/// <summary>Shows the content inside the panel, filling it (its size follows the panel).</summary>
 		public void Show(DockPanel dockPanel, DockState dockState)
 		{
 			TopLevel = false;
+			AutoSize = false;
 			FormBorderStyle = FormBorderStyle.None;
 			Dock = DockStyle.Fill;
 			dockPanel.AddContent(this);
