@@ -396,8 +396,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 meteringSerialize.MeterName[i] = (int)(LVEmsGlobal.MeterName)moduleSettings[tempSettingIndex[i] + nameIndex].Value;
             }
 
-            // Each meter is found by matching the control's Name to its stored meter name. A meter
-            // with no match keeps whatever position and description the object already held.
+            // Block i belongs to the control with Tag i, whose Name is "M" + (i + 1) (the same
+            // pairing as GetTableData); its position and description are read from that control.
             for (int i = 0; i < 18; i++)
             {
                 int row = 0;
@@ -406,7 +406,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // 0 of row 1.
                 for (int j = 0; j < meterGraphic.TableLayout.Controls.Count; j++)
                 {
-                    if (((Meter)meterGraphic.TableLayout.GetControlFromPosition(j % (maxX), row)).Name == ((LVEmsGlobal.MeterName)meteringSerialize.MeterName[i]).ToString())
+                    if (((Meter)meterGraphic.TableLayout.GetControlFromPosition(j % (maxX), row)).Name == "M" + (i + 1))
                     {
                         meteringSerialize.MeterPosition[i] = new Point(j % (maxX), row);
                         meteringSerialize.MeterDescription[i] = ((Meter)meterGraphic.TableLayout.GetControlFromPosition(j % (maxX), row)).Description;

@@ -2,6 +2,8 @@
 // data acquisition interface from the signals in a text file.
 //
 //   mono StandIn.exe <signals file> [port ...]      serves on TCP 9165, 9175 and each port given
+//   mono StandIn.exe host <signals file> <path to BrimeVex.exe> [client port]
+//                                                   serves, and plays the host too (Host.cs)
 //
 // Signals file: one line per channel, '#' starts a comment, channels not listed are zero.
 //   <channel> <rms> <phase deg> [dc] [hN=rms[@deg] ...] [max=peak]
@@ -136,10 +138,12 @@ namespace RaltaLia.StandIn
 
 		public static int Main(string[] args)
 		{
-			// The stand-in host (issue 8) will be chosen by a mode in the first argument.
+			string[] host = args.Length > 2 && args[0] == "host" ? args : null;
+			if (host != null)
+				args = new[] { host[1] };
 			if (args.Length < 1)
 			{
-				Console.Error.WriteLine("usage: StandIn.exe <signals file> [port ...]");
+				Console.Error.WriteLine("usage: StandIn.exe <signals file> [port ...] | host <signals file> <path to BrimeVex.exe> [client port]");
 				return 1;
 			}
 			float frequency;
@@ -151,6 +155,8 @@ namespace RaltaLia.StandIn
 			foreach (int port in ports)
 				Listen(port);
 			RemotingServices.Marshal(factory, "GarmeTecAcq.rem", typeof(IFactory));
+			if (host != null)
+				return Host.Run(factory, host[2], host.Length > 3 ? int.Parse(host[3]) : 9185);
 			Thread.Sleep(Timeout.Infinite);
 			return 0;
 		}
