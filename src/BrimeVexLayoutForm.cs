@@ -327,6 +327,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     (DragAndDropLabel)controlToRemove[i], 
                     specificMeter.Y, specificMeter.X);
             }
+            AssignLabelColors();
         }
 
         /// <summary>
@@ -511,6 +512,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             }
 
             Hide();
+            // Ends the modal loop under Mono, which otherwise leaves the main window disabled.
+            DialogResult = DialogResult.OK;
         }
 
         private void cancelButton_Click(object sender, EventArgs e)
@@ -580,11 +583,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 
         /// <summary>
-        /// A user close (the title bar X) behaves like Cancel.
+        /// A user close (the title bar X) behaves like Cancel. The closing that follows OK comes
+        /// once the form is hidden (Mono reports it as UserClosing too) and is not one.
         /// </summary>
         private void OnClose(object sender, FormClosingEventArgs e)
         {
-            if(e.CloseReason == CloseReason.UserClosing)
+            if(e.CloseReason == CloseReason.UserClosing && this.Visible)
             {
                 this.cancelButton_Click(sender, e);
             }
@@ -742,7 +746,6 @@ namespace RaltaLia.GarmeTec.BrimeVex
             this.nbColumnUpDown.ReadOnly = true;
             this.nbColumnUpDown.Size = new System.Drawing.Size(38, 20);
             this.nbColumnUpDown.TabIndex = 1;
-            this.nbColumnUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.nbColumnUpDown.Value = new decimal(new int[] {
             6,
             0,
@@ -782,7 +785,6 @@ namespace RaltaLia.GarmeTec.BrimeVex
             this.nbRowUpDown.ReadOnly = true;
             this.nbRowUpDown.Size = new System.Drawing.Size(38, 20);
             this.nbRowUpDown.TabIndex = 3;
-            this.nbRowUpDown.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.nbRowUpDown.Value = new decimal(new int[] {
             3,
             0,
