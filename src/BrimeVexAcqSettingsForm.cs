@@ -165,7 +165,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             switch (this.samplingWindowComboBox.SelectedIndex)
             {
                 case 2:
-                    this.samplingWindow = LVEmsGlobal.SamplingWindow.Extended;
+                    this.samplingWindow = LVEmsGlobal.SamplingWindow._2Cycles;
                     break;
 
                 case 1:
@@ -173,7 +173,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     break;
 
                 case 0:
-                    this.samplingWindow = LVEmsGlobal.SamplingWindow._2Cycles;
+                    this.samplingWindow = LVEmsGlobal.SamplingWindow.Extended;
                     break;
             }
             bool flag = false;
@@ -237,9 +237,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVThreadSafe.SetPropertyFromResKey(this.samplingWindowLabel, resourceManagerTypeForResources, "SamplingWindow", "Text");
             LVThreadSafe.SetPropertyFromResKey(this.okButton, resourceManagerTypeForResources, "Ok", "Text");
             LVThreadSafe.SetPropertyFromResKey(this.cancelButton, resourceManagerTypeForResources, "Cancel", "Text");
-            LVThreadSafe.SetPropertyFromResKey(this.samplingWindowComboBox, resourceManagerTypeForResources, "AcqSetting2Cycles", "Items", 0);
+            LVThreadSafe.SetPropertyFromResKey(this.samplingWindowComboBox, resourceManagerTypeForResources, "AcqSettingExtended", "Items", 0);
             LVThreadSafe.SetPropertyFromResKey(this.samplingWindowComboBox, resourceManagerTypeForResources, "AcqSetting8Cycles", "Items", 1);
-            LVThreadSafe.SetPropertyFromResKey(this.samplingWindowComboBox, resourceManagerTypeForResources, "AcqSettingExtended", "Items", 2);
+            LVThreadSafe.SetPropertyFromResKey(this.samplingWindowComboBox, resourceManagerTypeForResources, "AcqSetting2Cycles", "Items", 2);
             LVThreadSafe.SetPropertyFromResKey(this, resourceManagerTypeForResources, "AcquisitionSettings", "Text");
         }
 

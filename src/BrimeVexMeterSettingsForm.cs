@@ -579,6 +579,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 // Same type or function. Lets update the mode and unit anyways because this
                 // part will be the same between in and out of the metering section. 
+                newFunction.Modes.CurrentType = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Modes.CurrentType;
                 labelTextBox.Text = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Label;
 
                 index = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().CurrentModeIndex;
@@ -875,7 +876,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             Meter toDelete = (Meter)mf.MeteringGraphicPanel.TableLayout.GetControlFromPosition(p.X, p.Y);
             // With the same type and function, the panel recomputes through modeChange. Otherwise
             // the meter is reset to zero with three decimals.
-            if (typeListBox.SelectedIndex == lastMeterType && functionListBox.SelectedIndex == lastFunction)
+            if (typeListBox.SelectedIndex == lastMeterType && functionListBox.SelectedIndex == GetFunctionIndex(lastFunction))
 			{
                 // The static event is subscribed only for this one raise, so handlers do not pile
                 // up across applies.

@@ -164,6 +164,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				{
 					meter.AnalogRange = Meter.Range.Unipolar;					
 				}
+				// As after a meter button: symbols only for type 6 in bipolar range.
+				meter.ShowSymbols(meterType.MeterTypeID == 6 && meter.AnalogRange == Meter.Range.Bipolar);
 
 				// Only active meters have their required inputs sent to the controller, using the
 				// loop counter as the metering slot.
@@ -1329,6 +1331,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			meterType.GetCurrentFunction().Modes = meter.Modes;
 			settings[indexSetting + 2].Value = meterType;
 			meter.UpdateMode();
+			// As after the MODE button: the data table and the shown value follow the new mode.
+			BrimeVex.GetApp().SendSettingsForDataTableChanged();
+			if ((LVMeteringSettings.RefreshMode)settings[2].Value != LVMeteringSettings.RefreshMode.ContinuousRefresh)
+			{
+				this.UpdateData(this.lastAcquisition);
+			}
 		}
 	
 		/// <summary>

@@ -1243,6 +1243,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         // Pending messages are processed before the dialog opens, so the window
                         // repaints after the menu closes.
                         System.Windows.Forms.Application.DoEvents();
+                        // Under Mono the print and preview dialogs leave their own controller on the
+                        // shared document, so each job starts again from the standard one.
+                        printDocument.PrintController = new StandardPrintController();
                         PrintDialog d = new PrintDialog();
                         d.Document = printDocument;
                         if (d.ShowDialog() == DialogResult.OK)
@@ -1267,6 +1270,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     {
                         System.Windows.Forms.Application.DoEvents();
                         PrintPreviewDialog printPreviewDialog = new PrintPreviewDialog();
+                        printDocument.PrintController = new StandardPrintController();
                         System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LVMeteringModuleForm));
                         printPreviewDialog.Document = printDocument;
                         printPreviewDialog.Icon =((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -1296,6 +1300,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     // A single refresh also ends continuous mode: the timer, the menu check mark
                     // and the toolbar button are all cleared before the one acquisition is made.
                     timer.Stop();
+                    settings[(int)LVMeteringSettings.Setting.RefreshMode].Value = LVMeteringSettings.RefreshMode.Stopped;
                     continuousRefreshMenuItem.Checked = false;
                     tsBtnContinuousRefresh.Checked = false;
                     AskData();
@@ -1638,6 +1643,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     break;
                 default:
                     timer.Stop();
+                    settings[(int)LVMeteringSettings.Setting.RefreshMode].Value = LVMeteringSettings.RefreshMode.Stopped;
                     this.continuousRefreshMenuItem.Checked = false;
                     tsBtnRefresh.Checked = false;
                     tsBtnContinuousRefresh.Checked = false;

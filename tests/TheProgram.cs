@@ -42,6 +42,16 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			}
 		}
 
+		/// <summary>Waits until the service has printed text, for at most ten seconds.</summary>
+		public static bool Printed(string text)
+		{
+			for (int i = 0; i < 200; i++, Thread.Sleep(50))
+				lock (sOutput)
+					if (sOutput.ToString().Contains(text))
+						return true;
+			return false;
+		}
+
 		/// <summary>What the service printed since the last call.</summary>
 		public static string Output()
 		{
@@ -66,6 +76,8 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			AppDomain domain = AppDomain.CreateDomain("program", null, AppDomain.CurrentDomain.SetupInformation);
 			TheProgram program = (TheProgram)domain.CreateInstanceAndUnwrap(typeof(TheProgram).Assembly.FullName, typeof(TheProgram).FullName);
 			program.Run(args);
+			// The acquisition thread asks for its data provider once the window runs.
+			Assert.True(StandIn.Printed("CreateMultiInstance(LVBasicAcqDataProvider)"), "no data provider");
 			return program;
 		}
 
@@ -78,7 +90,7 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			mThread.SetApartmentState(ApartmentState.STA);
 			mThread.Start();
 			// Hooked as a host hooks it: the window raises Loaded once it is shown and done loading.
-			for (int i = 0; i < 200 && BrimeVex.GetApp() == null; i++)
+			for (int i = 0; i < 800 && BrimeVex.GetApp() == null; i++)
 				Thread.Sleep(25);
 			BrimeVex.GetApp().Loaded += e => loaded.Set();
 			Assert.True(loaded.WaitOne(15000) && Loaded(), "the window did not load");

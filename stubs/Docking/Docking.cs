@@ -23,9 +23,12 @@ namespace WeifenLuo.WinFormsUI.Docking
 					control.Visible = false;
 				}
 			}
-			// Docked last, the panel fills the space the form's other docked controls leave.
-			BringToFront();
 			Controls.Add(content);
+			// Under Mono the panel ends up drawn over the controls docked after it (the status strip);
+			// moving it away and back restacks it under them, where the designer put it.
+			int index = Parent.Controls.GetChildIndex(this);
+			BringToFront();
+			Parent.Controls.SetChildIndex(this, index);
 		}
 
 		public bool DockTabStatusDocument { get; set; }

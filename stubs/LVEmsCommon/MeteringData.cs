@@ -31,6 +31,7 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
 		static bool[] mReset = new bool[18];
 
 		double[][] mChannels;
+		int mNbrPoints;
 		#endregion
 
 		static MeteringData()
@@ -46,7 +47,14 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
 		}
 
 		public int SamplingWindow { get; set; }
-		public int NbrPoints { get; set; }
+
+		/// <summary>Samples per input to use; at most those this acquisition holds (the interface may have
+		/// been set to more since).</summary>
+		public int NbrPoints
+		{
+			get { return mNbrPoints; }
+			set { mNbrPoints = Math.Min(value, mChannels[0].Length); }
+		}
 
 		/// <summary>Restarts the energy or ΣQ accumulation of meter meterIndex at its next value.</summary>
 		public static void SetTimeReset(int meterIndex, bool reset)
