@@ -60,6 +60,12 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			Assert.True(program.Until(f => Dialog(f).Visible), "the dialog did not open");
 		}
 
+		/// <summary>Waits until the dialog is hidden and its ShowDialog has returned, as a user's next click finds it.</summary>
+		static void Closed(TheProgram program)
+		{
+			Assert.True(program.Until(f => !Dialog(f).Visible && !Dialog(f).Modal), "the dialog did not close");
+		}
+
 		[Fact]
 		public void LayoutDialogSetsTheGridTheWindowShows()
 		{
@@ -70,24 +76,24 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 				Open(program, false);
 				Assert.Equal("0r,1r,2r,3r,4b,5b 2x4", program.Do(f => { TwoByFour(f, 2); TwoByFour(f, 1); Drop(f, 0, 4); Get<ComboBox>(f, "layoutComboBox").SelectedItem = "2"; return Labels(f); }));
 				program.Do(f => { Get<ComboBox>(f, "layoutComboBox").SelectedItem = "1"; Get<Button>(f, "okButton").PerformClick(); return 0; });
-				Assert.True(program.Until(f => !Dialog(f).Visible), "the dialog did not close");
+				Closed(program);
 				Assert.Equal("2x4 4,1,2,3,0,5 M5,M2,M3,M4,M1,M6 484 True", program.Do(f => Window(f)));
 
 				// Opened again, it shows layout 1 as committed; edits closed by the title bar's close or Cancel are dropped.
 				Open(program, true);
 				Assert.Equal("4r,1r,2r,3r,0b,5b 2x4", program.Do(f => Labels(f)));
 				program.Do(f => { Get<ComboBox>(f, "layoutComboBox").SelectedItem = "2"; Get<Button>(f, "defaultButton").PerformClick(); Dialog(f).Close(); return 0; });
-				Assert.True(program.Until(f => !Dialog(f).Visible), "the dialog did not close");
+				Closed(program);
 				Open(program, false);
 				Assert.Equal("0r,1r,2r,3r,4b,5b 2x4", program.Do(f => { Get<ComboBox>(f, "layoutComboBox").SelectedItem = "2"; return Labels(f); }));
 				program.Do(f => { Get<Button>(f, "defaultButton").PerformClick(); Get<Button>(f, "cancelButton").PerformClick(); return 0; });
-				Assert.True(program.Until(f => !Dialog(f).Visible), "the dialog did not close");
+				Closed(program);
 				Assert.Equal("2x4 4,1,2,3,0,5 M5,M2,M3,M4,M1,M6 484 True", program.Do(f => Window(f)));
 
 				// Default, then OK, brings back the whole 3 x 6 grid in order.
 				Open(program, false);
 				program.Do(f => { Get<Button>(f, "defaultButton").PerformClick(); Get<Button>(f, "okButton").PerformClick(); return 0; });
-				Assert.True(program.Until(f => !Dialog(f).Visible), "the dialog did not close");
+				Closed(program);
 				Assert.Equal("3x6 0,1,2,3,4,5 M1,M2,M3,M4,M5,M6 726 True", program.Do(f => Window(f)));
 			}
 			finally

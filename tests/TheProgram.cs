@@ -88,6 +88,8 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			ManualResetEvent loaded = new ManualResetEvent(false);
 			mThread = new Thread(() => typeof(BrimeVexModule).Assembly.EntryPoint.Invoke(null, new object[] { args }));
 			mThread.SetApartmentState(ApartmentState.STA);
+			// A window that does not close fails its test instead of holding the run open.
+			mThread.IsBackground = true;
 			mThread.Start();
 			// Hooked as a host hooks it: the window raises Loaded once it is shown and done loading.
 			for (int i = 0; i < 800 && BrimeVex.GetApp() == null; i++)
