@@ -118,11 +118,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     {
                         for (int posTab2 = 0; posTab2 < 3; posTab2++)
                         {
-                            // The controls are captured in row-major order (index = row * 6 +
-                            // column) before the grid is cleared. For example, the control at
-                            // column 2, row 1 goes to index 8. After Clear, GetControlFromPosition
-                            // could no longer find them.
-                            meterTab[posTab2 * 6 + posTab] = (Meter)meterGraphic.TableLayout.GetControlFromPosition(posTab, posTab2);
+                            // The controls are captured by their Tag, the block they belong to (the
+                            // same pairing as AssignSettingsToValues), before the grid is cleared.
+                            // After Clear, GetControlFromPosition could no longer find them.
+                            Meter meter = (Meter)meterGraphic.TableLayout.GetControlFromPosition(posTab, posTab2);
+                            meterTab[(int)meter.Tag] = meter;
                         }
                     }
                     // Layout is suspended from here until ResumeLayout at the end, so the 18
@@ -132,8 +132,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
                     for (posTab = 0; posTab < 18; posTab++)
                     {
-                        // Captured control number posTab is placed at the saved position of meter
-                        // posTab.
+                        // The control of block posTab is placed at the saved position of that block.
                         meterGraphic.TableLayout.Controls.Add(meterTab[posTab], meteringDeserialize.MeterPosition[posTab].X, meteringDeserialize.MeterPosition[posTab].Y);
                         moduleSettings[tempSettingIndex[posTab] + 1].Value = meteringDeserialize.MeterPosition[posTab];
                         
@@ -246,8 +245,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 }
             }
 
-            // Meter types not listed here keep MeterModeNone with aiType AI_VOLTAGE. They only
-            // gain analog input functions if an input is assigned as voltage.
+            // Meter types not listed here get no analog input functions.
             switch (indexType)
             {
                 case LVEmsGlobal.MeterType.VOLTAGE:
@@ -299,6 +297,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     modeID = 1;
                     aiType = LVEmsGlobal.AITypeEnum.AI_TORQUE;
                     break;
+                default:
+                    return;
             }
 
             // One function is added for each analog input whose type matches the meter. Its ID is

@@ -1079,7 +1079,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					this.samplingWindow = (int)((LVSetting)sender).Value;
 					// Voltage, current and power-factor types are rebuilt with the new window.
 					// Each replaces its list item and every meter of that type, keeping that
-					// meter's function, mode and units.
+					// meter's function, mode, units, display and label.
 					name = RaltaLia.GarmeTec.BrimeVex.Resources.Translation.Strings.LKEY_72;
 					newType = new LVMeterEmsType(name, 1, new LVMeterVoltageFunction(this.samplingWindow));
 
@@ -1099,6 +1099,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 							newType.GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentModeIndex;
 							newType.GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentUnitsIndex;
 							newType.GetCurrentFunction().Modes.CurrentType = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Modes.CurrentType;
+							newType.GetCurrentFunction().Label = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Label;
 							// newType is reused for every matching meter, so each meter gets its
 							// own clone.
 							oldMeterSetting.Value = newType.Clone();
@@ -1126,6 +1127,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 							newType.GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentModeIndex;
 							newType.GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentUnitsIndex;
 							newType.GetCurrentFunction().Modes.CurrentType = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Modes.CurrentType;
+							newType.GetCurrentFunction().Label = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Label;
 							oldMeterSetting.Value = newType.Clone();
 						}
 					}
@@ -1149,6 +1151,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 							newType.Functions.CurrentFunctionID = ((LVMeterEmsType)oldMeterSetting.Value).Functions.CurrentFunctionID;
 							newType.GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentModeIndex;
 							newType.GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().CurrentUnitsIndex;
+							newType.GetCurrentFunction().Modes.CurrentType = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Modes.CurrentType;
+							newType.GetCurrentFunction().Label = ((LVMeterEmsType)oldMeterSetting.Value).GetCurrentFunction().Label;
 							oldMeterSetting.Value = newType.Clone();
 						}
 					}
@@ -1662,13 +1666,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 index = (6 + (i * 5)) + 2;
                 existingSetting = activeModule.Settings[index];
 
-                // Efficiency meters keep their function, mode and units, but receive a fresh clone
-                // of the rebuilt type.
+                // Efficiency meters keep their function, mode, units and label, but receive a fresh
+                // clone of the rebuilt type.
                 if (((LVMeterEmsType)existingSetting.Value).MeterTypeID == newMeterEfficiency.MeterTypeID)
                 {
                     newMeterEfficiency.Functions.CurrentFunctionID = ((LVMeterEmsType)existingSetting.Value).Functions.CurrentFunctionID;
                     newMeterEfficiency.GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)existingSetting.Value).GetCurrentFunction().CurrentModeIndex;
                     newMeterEfficiency.GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)existingSetting.Value).GetCurrentFunction().CurrentUnitsIndex;
+                    newMeterEfficiency.GetCurrentFunction().Label = ((LVMeterEmsType)existingSetting.Value).GetCurrentFunction().Label;
                     existingSetting.Value = newMeterEfficiency.Clone(unitsType);
                 }
             }

@@ -75,8 +75,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             else
             {
                 // Launched by hand, with no host: there is no parent window and the acquisition
-                // service is reached on fixed local ports.
-                module = new BrimeVexModule( (IntPtr) 0, 9175) ; 
+                // service is reached on its fixed local port, by the module as by the app.
+                module = new BrimeVexModule( (IntPtr) 0, 9165) ; 
                 module.Initialize();
                 app = new BrimeVex(module, "tcp://localhost:" + 9165.ToString() + "/GarmeTecAcq.rem", "", 0);
             }

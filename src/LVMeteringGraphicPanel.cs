@@ -489,9 +489,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			g.DrawString(((Meter)this.TableLayout.GetControlFromPosition(5, 2)).Modes.CurrentUnits.CurrentUnit, font, solidBrush, letterBottomWidth + 9 * measurementWidth, letterBottomHeight + 19 * vStepHeight);
 			g.DrawString(((Meter)this.TableLayout.GetControlFromPosition(5, 2)).Value.ToString("N3"), font, solidBrush, letterBottomWidth + 13 * measurementWidth, letterBottomHeight + 19 * vStepHeight);		
 			
-			// Pen and brush are created for this call only.
+			// Pen, brush and fonts are created for this call only.
 			pen.Dispose();
 			solidBrush.Dispose();
+			font.Dispose();
+			fontB.Dispose();
 		}
 
 		/// <summary>

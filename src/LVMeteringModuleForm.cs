@@ -790,6 +790,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // The settings form is not in the components container, so it is disposed here.
                 if (this.meterSettingsForm != null)
                     ((Component)meterSettingsForm).Dispose();
+                // Nor is the refresh timer: disposing it stops the ticks of continuous refresh.
+                this.timer.Dispose();
             }
 
             base.Dispose(disposing);
@@ -1350,6 +1352,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                             meteringGraphicPanel.InitializeMeters();
                             UpdateStatusBar();
                         }
+                        acqSettingsForm.Dispose();
                         break;
                     }
 
@@ -1618,6 +1621,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 meteringGraphicPanel.PrintData(e.Graphics, new Point(160, 50));
                 e.HasMorePages = false;
             }
+            brush.Dispose();
+            font.Dispose();
+            logoFont.Dispose();
         }
 
         private void OnTick(object sender, EventArgs e)

@@ -89,8 +89,11 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 				program.Post(f => Ok(1, ""));
 				Assert.Equal("Acquisition Settings", Message(program));
 				StandIn.Output();
+				// M1's own label stays through the change of window.
+				program.Do(f => ((LVMeterEmsType)BrimeVex.GetApp().Module.Settings[8].Value).GetCurrentFunction().Label = "Line");
 				program.Post(f => Ok(1, "50.5"));
 				Assert.True(program.Until(f => Status(f).Contains("REF_CLASS 8 cycles|WORK 50.50")));
+				Assert.Equal("Line", program.Do(f => ((Meter)f.MeteringGraphicPanel.TableLayout.GetControlFromPosition(0, 0)).Description));
 				string service = Service();
 				Assert.Contains("SetNbSamplePerInput(1024)", service);
 				Assert.Contains("SetNbCycles(8)", service);
@@ -163,6 +166,8 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 		public void CloseStopsTheAcquisitionThreadAndEndsTheProgram()
 		{
 			TheProgram program = TheProgram.Start();
+			// Closed during continuous refresh: the refresh timer stops with the window.
+			program.Do(f => Click(f, "continuousRefreshMenuItem"));
 			Assert.True(program.Do(f => CloseByMenu(f)));
 			Assert.True(program.Stop());
 		}
@@ -285,8 +290,9 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 		static bool CloseByMenu(LVMeteringModuleForm f)
 		{
 			Thread acquisition = Field<Thread>(Field<object>(BrimeVex.GetApp().Module, "acqClient"), "mThread");
+			System.Windows.Forms.Timer timer = Field<System.Windows.Forms.Timer>(f, "timer");
 			Click(f, "closeMenuItem");
-			return f.IsDisposed && !acquisition.IsAlive;
+			return f.IsDisposed && !acquisition.IsAlive && !timer.Enabled;
 		}
 	}
 }

@@ -114,6 +114,14 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 			return ((LVMeterEmsType)dialog.TypeListBox.Items[2]).Functions.Labels;
 		}
 
+		static int Efficiency(string label)
+		{
+			LVMeterEmsType efficiency = new LVMeterEmsType("", 4, new LVMeterEfficiencyFunction());
+			efficiency.GetCurrentFunction().Label = label;
+			Settings()[23].Value = efficiency;
+			return 0;
+		}
+
 		[Fact]
 		public void AIUnitsAndNetworkReachTheMetersAndTheInterface()
 		{
@@ -126,8 +134,11 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 				proxy.AIChanged(new[] { 1, 0, 0, 0, 0, 0, 0, 0 });
 				Assert.Contains("CH24-1", program.Do(f => CurrentTypeFunctions(f)));
 				Assert.Contains("SetMeteringInputs(0, [0])", StandIn.Output());
+				// An efficiency meter keeps its own label when the units change.
+				program.Do(f => Efficiency("Eta"));
 				proxy.UnitsChanged(1);
 				Assert.Equal(1, program.Do(f => f.UnitsType));
+				Assert.Equal("Eta", program.Do(f => ((LVMeterEmsType)Settings()[23].Value).GetCurrentFunction().Label));
 				// The window is extended: the fundamental follows the network.
 				proxy.SetACNetwork(LVEmsGlobal.ACNetwork.Freq_50);
 				Assert.Equal(50f, (float)program.Do(f => Settings()[5].Value));

@@ -35,7 +35,7 @@ namespace RaltaLia.GarmeTec.BrimeVex.Tests
 				start.RedirectStandardError = true;
 				ManualResetEvent ready = new ManualResetEvent(false);
 				sProcess = Process.Start(start);
-				sProcess.OutputDataReceived += (s, e) => { lock (sOutput) sOutput.AppendLine(e.Data); if (e.Data != null && e.Data.Contains(":9175/")) ready.Set(); };
+				sProcess.OutputDataReceived += (s, e) => { lock (sOutput) sOutput.AppendLine(e.Data); if (e.Data != null && e.Data.Contains(":9165/")) ready.Set(); };
 				sProcess.BeginOutputReadLine();
 				AppDomain.CurrentDomain.DomainUnload += (s, e) => { if (!sProcess.HasExited) sProcess.Kill(); };
 				Assert.True(ready.WaitOne(15000), "the stand-in service did not start");

@@ -1,7 +1,7 @@
 // Stand-in for the suite's acquisition service: serves IFactory as GarmeTecAcq.rem and plays the
 // data acquisition interface from the signals in a text file.
 //
-//   mono StandIn.exe <signals file> [port ...]      serves on TCP 9165, 9175 and each port given
+//   mono StandIn.exe <signals file> [port ...]      serves on TCP 9165 and each port given
 //   mono StandIn.exe host <signals file> <path to BrimeVex.exe> [client port]
 //                                                   serves, and plays the host too (Host.cs)
 //
@@ -148,7 +148,7 @@ namespace RaltaLia.StandIn
 			}
 			float frequency;
 			Factory factory = new Factory(ReadSignals(args[0], out frequency), frequency);
-			ArrayList ports = new ArrayList { 9165, 9175 };
+			ArrayList ports = new ArrayList { 9165 };
 			for (int i = 1; i < args.Length; i++)
 				if (!ports.Contains(int.Parse(args[i])))
 					ports.Add(int.Parse(args[i]));
