@@ -495,7 +495,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             mtr_settings[LVMeteringSettings.Setting.NbVisibleRow].Value = 
                 (int)nbRowUpDown.Value;
-            mtr_settings[LVMeteringSettings.Setting.NbVisibleCol].Value = 
+            mtr_settings[LVMeteringSettings.Setting.NbVisibleColumn].Value = 
                 (int)nbColumnUpDown.Value;
             mtr_settings[LVMeteringSettings.Setting.MeterPosition].Value =
                 this.CloneTwoDimensionalArray(meterPosition);

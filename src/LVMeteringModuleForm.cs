@@ -437,7 +437,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             LVModule module = BrimeVex.GetApp().Module;
             LVMeteringSettings settings = module.Settings as LVMeteringSettings;
-            LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)(settings as LVCommonSettings)[(int)LVMeteringSettings.Setting.Accuracy].Value;
+            LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)(settings as LVCommonSettings)[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
             float fundamentalFreq = (float)module.Settings[(int)LVMeteringSettings.Setting.FundamentalFreq].Value;
 
             RaltaLia.AcqInterfaces.IFactory factory = module.AcqFactory as RaltaLia.AcqInterfaces.IFactory;
@@ -691,7 +691,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVModule module = BrimeVex.GetApp().Module;
             if (module != null)
             {
-                LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)module.Settings[(int)LVMeteringSettings.Setting.Accuracy].Value;
+                LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
                 if (samplingWindow == LVEmsGlobal.SamplingWindow.Length_1)
                 {
                     if ((network == LVEmsGlobal.ACNetwork.Network_60Hz) ||
@@ -1341,13 +1341,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         // settings and the controller's network. The settings are written back
                         // only on OK, and the meters are rebuilt after that.
                         acqSettingsForm = new BrimeVexAcqSettingsForm();
-                        acqSettingsForm.SamplingWindow = (LVEmsGlobal.SamplingWindow)module.Settings[(int)LVMeteringSettings.Setting.Accuracy].Value;
+                        acqSettingsForm.SamplingWindow = (LVEmsGlobal.SamplingWindow)module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
                         acqSettingsForm.FundamentalFreq = (float)module.Settings[(int)LVMeteringSettings.Setting.FundamentalFreq].Value;
                         acqSettingsForm.NetworkFreq = controller.GetACNetwork();
                         DialogResult result = acqSettingsForm.ShowDialog();
                         if (result == DialogResult.OK)
                         {
-                            module.Settings[(int)LVMeteringSettings.Setting.Accuracy].Value = acqSettingsForm.SamplingWindow;
+                            module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value = acqSettingsForm.SamplingWindow;
                             module.Settings[(int)LVMeteringSettings.Setting.FundamentalFreq].Value = acqSettingsForm.FundamentalFreq;
                             meteringGraphicPanel.InitializeMeters();
                             UpdateStatusBar();
@@ -1472,7 +1472,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             if (module != null)
             {
                 module.Settings[(int)LVMeteringSettings.Setting.FundamentalFreq].SettingChanged += new EventHandler(this.OnSettingEmsChanged);
-                module.Settings[(int)LVMeteringSettings.Setting.Accuracy].SettingChanged += new EventHandler(this.OnSettingEmsChanged);
+                module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].SettingChanged += new EventHandler(this.OnSettingEmsChanged);
             }
         }
 
@@ -1944,7 +1944,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     UpdateStatusBar();
                     break;
 
-                case (int)LVMeteringSettings.Setting.Accuracy:
+                case (int)LVMeteringSettings.Setting.SamplingWindow:
                     UpdateStatusBar();
                     break;
 

@@ -21,11 +21,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             NbVisibleRow,
             NbVisibleColumn,
             RefreshMode,
-            Layout1,
-            NbVisibleCol = NbVisibleColumn,
-            MeterPosition = Layout1,
-            // Ids 4 and 5 are added by BrimeVexSettings; 4 is the sampling window.
-            Accuracy = 4,
+            MeterPosition,
+            // Ids 4 and 5 are added by BrimeVexSettings.
+            SamplingWindow,
             FundamentalFreq
         }
 
