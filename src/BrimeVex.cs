@@ -30,27 +30,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             add
             {
-                InstrumentClosingHandler handler2;
+                InstrumentClosingHandler snapshot;
                 InstrumentClosingHandler closingEvent = this.Closing_Event;
                 do
                 {
-                    handler2 = closingEvent;
-                    InstrumentClosingHandler handler3 = (InstrumentClosingHandler) Delegate.Combine(handler2, value);
-                    closingEvent = Interlocked.CompareExchange<InstrumentClosingHandler>(ref this.Closing_Event, handler3, handler2);
+                    snapshot = closingEvent;
+                    InstrumentClosingHandler updated = (InstrumentClosingHandler) Delegate.Combine(snapshot, value);
+                    closingEvent = Interlocked.CompareExchange<InstrumentClosingHandler>(ref this.Closing_Event, updated, snapshot);
                 }
-                while (closingEvent != handler2);
+                while (closingEvent != snapshot);
             }
             remove
             {
-                InstrumentClosingHandler handler2;
+                InstrumentClosingHandler snapshot;
                 InstrumentClosingHandler closingEvent = this.Closing_Event;
                 do
                 {
-                    handler2 = closingEvent;
-                    InstrumentClosingHandler handler3 = (InstrumentClosingHandler) Delegate.Remove(handler2, value);
-                    closingEvent = Interlocked.CompareExchange<InstrumentClosingHandler>(ref this.Closing_Event, handler3, handler2);
+                    snapshot = closingEvent;
+                    InstrumentClosingHandler updated = (InstrumentClosingHandler) Delegate.Remove(snapshot, value);
+                    closingEvent = Interlocked.CompareExchange<InstrumentClosingHandler>(ref this.Closing_Event, updated, snapshot);
                 }
-                while (closingEvent != handler2);
+                while (closingEvent != snapshot);
             }
         }
 
@@ -58,27 +58,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             add
             {
-                InstrumentLoadedHandler handler2;
+                InstrumentLoadedHandler snapshot;
                 InstrumentLoadedHandler loadedEvent = this.Loaded_Event;
                 do
                 {
-                    handler2 = loadedEvent;
-                    InstrumentLoadedHandler handler3 = (InstrumentLoadedHandler) Delegate.Combine(handler2, value);
-                    loadedEvent = Interlocked.CompareExchange<InstrumentLoadedHandler>(ref this.Loaded_Event, handler3, handler2);
+                    snapshot = loadedEvent;
+                    InstrumentLoadedHandler updated = (InstrumentLoadedHandler) Delegate.Combine(snapshot, value);
+                    loadedEvent = Interlocked.CompareExchange<InstrumentLoadedHandler>(ref this.Loaded_Event, updated, snapshot);
                 }
-                while (loadedEvent != handler2);
+                while (loadedEvent != snapshot);
             }
             remove
             {
-                InstrumentLoadedHandler handler2;
+                InstrumentLoadedHandler snapshot;
                 InstrumentLoadedHandler loadedEvent = this.Loaded_Event;
                 do
                 {
-                    handler2 = loadedEvent;
-                    InstrumentLoadedHandler handler3 = (InstrumentLoadedHandler) Delegate.Remove(handler2, value);
-                    loadedEvent = Interlocked.CompareExchange<InstrumentLoadedHandler>(ref this.Loaded_Event, handler3, handler2);
+                    snapshot = loadedEvent;
+                    InstrumentLoadedHandler updated = (InstrumentLoadedHandler) Delegate.Remove(snapshot, value);
+                    loadedEvent = Interlocked.CompareExchange<InstrumentLoadedHandler>(ref this.Loaded_Event, updated, snapshot);
                 }
-                while (loadedEvent != handler2);
+                while (loadedEvent != snapshot);
             }
         }
 
@@ -86,27 +86,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             add
             {
-                InstrumentAskingAI iai;
+                InstrumentAskingAI snapshot;
                 InstrumentAskingAI askingAIEvent = this.AskingAI_Event;
                 do
                 {
-                    iai = askingAIEvent;
-                    InstrumentAskingAI iai3 = (InstrumentAskingAI) Delegate.Combine(iai, value);
-                    askingAIEvent = Interlocked.CompareExchange<InstrumentAskingAI>(ref this.AskingAI_Event, iai3, iai);
+                    snapshot = askingAIEvent;
+                    InstrumentAskingAI updated = (InstrumentAskingAI) Delegate.Combine(snapshot, value);
+                    askingAIEvent = Interlocked.CompareExchange<InstrumentAskingAI>(ref this.AskingAI_Event, updated, snapshot);
                 }
-                while (askingAIEvent != iai);
+                while (askingAIEvent != snapshot);
             }
             remove
             {
-                InstrumentAskingAI iai;
+                InstrumentAskingAI snapshot;
                 InstrumentAskingAI askingAIEvent = this.AskingAI_Event;
                 do
                 {
-                    iai = askingAIEvent;
-                    InstrumentAskingAI iai3 = (InstrumentAskingAI) Delegate.Remove(iai, value);
-                    askingAIEvent = Interlocked.CompareExchange<InstrumentAskingAI>(ref this.AskingAI_Event, iai3, iai);
+                    snapshot = askingAIEvent;
+                    InstrumentAskingAI updated = (InstrumentAskingAI) Delegate.Remove(snapshot, value);
+                    askingAIEvent = Interlocked.CompareExchange<InstrumentAskingAI>(ref this.AskingAI_Event, updated, snapshot);
                 }
-                while (askingAIEvent != iai);
+                while (askingAIEvent != snapshot);
             }
         }
 
@@ -114,27 +114,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             add
             {
-                InstrumentSavingStateHandler handler2;
+                InstrumentSavingStateHandler snapshot;
                 InstrumentSavingStateHandler savingStateEvent = this.SavingState_Event;
                 do
                 {
-                    handler2 = savingStateEvent;
-                    InstrumentSavingStateHandler handler3 = (InstrumentSavingStateHandler) Delegate.Combine(handler2, value);
-                    savingStateEvent = Interlocked.CompareExchange<InstrumentSavingStateHandler>(ref this.SavingState_Event, handler3, handler2);
+                    snapshot = savingStateEvent;
+                    InstrumentSavingStateHandler updated = (InstrumentSavingStateHandler) Delegate.Combine(snapshot, value);
+                    savingStateEvent = Interlocked.CompareExchange<InstrumentSavingStateHandler>(ref this.SavingState_Event, updated, snapshot);
                 }
-                while (savingStateEvent != handler2);
+                while (savingStateEvent != snapshot);
             }
             remove
             {
-                InstrumentSavingStateHandler handler2;
+                InstrumentSavingStateHandler snapshot;
                 InstrumentSavingStateHandler savingStateEvent = this.SavingState_Event;
                 do
                 {
-                    handler2 = savingStateEvent;
-                    InstrumentSavingStateHandler handler3 = (InstrumentSavingStateHandler) Delegate.Remove(handler2, value);
-                    savingStateEvent = Interlocked.CompareExchange<InstrumentSavingStateHandler>(ref this.SavingState_Event, handler3, handler2);
+                    snapshot = savingStateEvent;
+                    InstrumentSavingStateHandler updated = (InstrumentSavingStateHandler) Delegate.Remove(snapshot, value);
+                    savingStateEvent = Interlocked.CompareExchange<InstrumentSavingStateHandler>(ref this.SavingState_Event, updated, snapshot);
                 }
-                while (savingStateEvent != handler2);
+                while (savingStateEvent != snapshot);
             }
         }
 
@@ -142,27 +142,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             add
             {
-                InstrumentSettingsForDataTableChangedHandler ihandler;
+                InstrumentSettingsForDataTableChangedHandler snapshot;
                 InstrumentSettingsForDataTableChangedHandler settingsForDataTableChangedEvent = this.SettingsForDataTableChanged_Event;
                 do
                 {
-                    ihandler = settingsForDataTableChangedEvent;
-                    InstrumentSettingsForDataTableChangedHandler ihandler3 = (InstrumentSettingsForDataTableChangedHandler) Delegate.Combine(ihandler, value);
-                    settingsForDataTableChangedEvent = Interlocked.CompareExchange<InstrumentSettingsForDataTableChangedHandler>(ref this.SettingsForDataTableChanged_Event, ihandler3, ihandler);
+                    snapshot = settingsForDataTableChangedEvent;
+                    InstrumentSettingsForDataTableChangedHandler updated = (InstrumentSettingsForDataTableChangedHandler) Delegate.Combine(snapshot, value);
+                    settingsForDataTableChangedEvent = Interlocked.CompareExchange<InstrumentSettingsForDataTableChangedHandler>(ref this.SettingsForDataTableChanged_Event, updated, snapshot);
                 }
-                while (settingsForDataTableChangedEvent != ihandler);
+                while (settingsForDataTableChangedEvent != snapshot);
             }
             remove
             {
-                InstrumentSettingsForDataTableChangedHandler ihandler;
+                InstrumentSettingsForDataTableChangedHandler snapshot;
                 InstrumentSettingsForDataTableChangedHandler settingsForDataTableChangedEvent = this.SettingsForDataTableChanged_Event;
                 do
                 {
-                    ihandler = settingsForDataTableChangedEvent;
-                    InstrumentSettingsForDataTableChangedHandler ihandler3 = (InstrumentSettingsForDataTableChangedHandler) Delegate.Remove(ihandler, value);
-                    settingsForDataTableChangedEvent = Interlocked.CompareExchange<InstrumentSettingsForDataTableChangedHandler>(ref this.SettingsForDataTableChanged_Event, ihandler3, ihandler);
+                    snapshot = settingsForDataTableChangedEvent;
+                    InstrumentSettingsForDataTableChangedHandler updated = (InstrumentSettingsForDataTableChangedHandler) Delegate.Remove(snapshot, value);
+                    settingsForDataTableChangedEvent = Interlocked.CompareExchange<InstrumentSettingsForDataTableChangedHandler>(ref this.SettingsForDataTableChanged_Event, updated, snapshot);
                 }
-                while (settingsForDataTableChangedEvent != ihandler);
+                while (settingsForDataTableChangedEvent != snapshot);
             }
         }
 
