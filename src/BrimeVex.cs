@@ -168,10 +168,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
         public BrimeVex(BrimeVexModule MeteringModule, string uri, string ahMainWnd, int index) : base((IFactory) Activator.GetObject(typeof(IFactory), uri), ahMainWnd)
         {
-            Type instrumentFactoryType = typeof(BrimeVexFactory);
-            InitRemoteService(typeof(BrimeVex), instrumentFactoryType, MeteringModule.ClientPort);
+            InitRemoteService(typeof(BrimeVex), typeof(BrimeVexFactory), MeteringModule.ClientPort);
             this.instance = index;
-            this.mMainForm = (Form) MeteringModule.ModuleForm;
+            this.mMainForm = MeteringModule.ModuleForm;
             this.module = MeteringModule;
             MeteringType = base.GetType();
             this.mSettings = new BrimeVexAppSettings();
@@ -238,7 +237,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
         public void run()
         {
-            System.Windows.Forms.Application.Run((Form) this.mMainForm);
+            System.Windows.Forms.Application.Run(this.mMainForm);
         }
 
         private void SaveState()
