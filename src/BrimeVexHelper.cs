@@ -62,12 +62,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 tempSettingIndex[16] = 61;
                 tempSettingIndex[17] = 91;
 
-                moduleSettings[1].Value = meteringDeserialize.NbColumns;
+                moduleSettings[LVMeteringSettings.Setting.NbVisibleColumn].Value = meteringDeserialize.NbColumns;
                 moduleSettings[LVMeteringSettings.Setting.NbVisibleRow].Value = meteringDeserialize.NbRows;
-                moduleSettings[3].Value = meteringDeserialize.CurrentLayout;
+                moduleSettings[LVMeteringSettings.Setting.MeterPosition].Value = meteringDeserialize.CurrentLayout;
                 LVEmsGlobal.SamplingWindow samplingWindow = meteringDeserialize.SamplingWindow; 
-                moduleSettings[4].Value = samplingWindow;
-                moduleSettings[5].Value = (float)meteringDeserialize.FundFreq;
+                moduleSettings[LVMeteringSettings.Setting.SamplingWindow].Value = samplingWindow;
+                moduleSettings[LVMeteringSettings.Setting.FundamentalFreq].Value = (float)meteringDeserialize.FundFreq;
 
                 lock (moduleSettings)
                 {
@@ -114,9 +114,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     }
                     int posTab;
 
-                    for (posTab = 0; posTab < 6; posTab++)
+                    for (posTab = 0; posTab < LVMeteringSettings.NbColumnMax; posTab++)
                     {
-                        for (int posTab2 = 0; posTab2 < 3; posTab2++)
+                        for (int posTab2 = 0; posTab2 < LVMeteringSettings.NbRowMax; posTab2++)
                         {
                             // The controls are captured by their Tag, the block they belong to (the
                             // same pairing as AssignSettingsToValues), before the grid is cleared.
@@ -137,7 +137,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         moduleSettings[tempSettingIndex[posTab] + 1].Value = meteringDeserialize.MeterPosition[posTab];
                         
                     }
-                    moduleSettings[3].Value = meteringDeserialize.CurrentLayout;
+                    moduleSettings[LVMeteringSettings.Setting.MeterPosition].Value = meteringDeserialize.CurrentLayout;
                 }
 
                 // Meters are initialised only after all settings and positions are in place. The
@@ -371,7 +371,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             const int onIndex = 3;
             const int center0Index = 4;
             int[] tempSettingIndex = new int[18];
-            const int maxX = 6;
+            const int maxX = LVMeteringSettings.NbColumnMax;
             tempSettingIndex[0] = 6;
             tempSettingIndex[1] = 11;
             tempSettingIndex[2] = 16;
@@ -436,13 +436,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 meteringSerialize.MeterFunctionType[i] = (int)((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).GetCurrentFunction().Modes.CurrentType;
             }
                     
-            meteringSerialize.NbColumns = (int)moduleSettings[1].Value;
+            meteringSerialize.NbColumns = (int)moduleSettings[LVMeteringSettings.Setting.NbVisibleColumn].Value;
             meteringSerialize.NbRows = (int)moduleSettings[LVMeteringSettings.Setting.NbVisibleRow].Value;
 
-            meteringSerialize.CurrentLayout = (int[][])moduleSettings[3].Value;
+            meteringSerialize.CurrentLayout = (int[][])moduleSettings[LVMeteringSettings.Setting.MeterPosition].Value;
 
-            meteringSerialize.SamplingWindow = (LVEmsGlobal.SamplingWindow)moduleSettings[4].Value;
-            meteringSerialize.FundFreq = (float)moduleSettings[5].Value;
+            meteringSerialize.SamplingWindow = (LVEmsGlobal.SamplingWindow)moduleSettings[LVMeteringSettings.Setting.SamplingWindow].Value;
+            meteringSerialize.FundFreq = (float)moduleSettings[LVMeteringSettings.Setting.FundamentalFreq].Value;
 
             meteringSerialize.WindowLocation = meteringForm.Location;
 
@@ -472,9 +472,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 new int[6] { 12, 13, 14, 15, 16, 17 } };
             for (int i = 0; i < pts.Length; i++)
             {
-                for (int j = 0; j < 3; j++)
+                for (int j = 0; j < LVMeteringSettings.NbRowMax; j++)
                 {
-                    for (int k = 0; k < 6; k++)
+                    for (int k = 0; k < LVMeteringSettings.NbColumnMax; k++)
                     {
                         if (pts[i].X == k && pts[i].Y == j)
                         {
