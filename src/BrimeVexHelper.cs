@@ -35,7 +35,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 BrimeVexModule currentModule = BrimeVex.GetApp().Module;
                 LVMeteringModuleForm meteringForm = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
                 Meter[] meterTab = new Meter[18];
-                int[] tempSettingIndex = new int[18];
+                int[] meterSettingBase = new int[18];
 
                 meteringForm.Location = meteringDeserialize.WindowLocation;
 
@@ -43,24 +43,24 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // +1 position, +2 type, +3 on, +4 center-zero. For example, meter 3 uses settings
                 // 66 to 70. This table must match the one in AssignSettingsToValues, or meters
                 // would save and load into each other's slots.
-                tempSettingIndex[0] = 6;
-                tempSettingIndex[1] = 11;
-                tempSettingIndex[2] = 16;
-                tempSettingIndex[3] = 66;
-                tempSettingIndex[4] = 21;
-                tempSettingIndex[5] = 81;
-                tempSettingIndex[6] = 26;
-                tempSettingIndex[7] = 31;
-                tempSettingIndex[8] = 36;
-                tempSettingIndex[9] = 71;
-                tempSettingIndex[10] = 41;
-                tempSettingIndex[11] = 86;
-                tempSettingIndex[12] = 46;
-                tempSettingIndex[13] = 51;
-                tempSettingIndex[14] = 56;
-                tempSettingIndex[15] = 76;
-                tempSettingIndex[16] = 61;
-                tempSettingIndex[17] = 91;
+                meterSettingBase[0] = BrimeVexSettings.BASE_METER_M1_SETTING;
+                meterSettingBase[1] = BrimeVexSettings.BASE_METER_M2_SETTING;
+                meterSettingBase[2] = BrimeVexSettings.BASE_METER_M3_SETTING;
+                meterSettingBase[3] = BrimeVexSettings.BASE_METER_M13_SETTING;
+                meterSettingBase[4] = BrimeVexSettings.BASE_METER_M4_SETTING;
+                meterSettingBase[5] = BrimeVexSettings.BASE_METER_M16_SETTING;
+                meterSettingBase[6] = BrimeVexSettings.BASE_METER_M5_SETTING;
+                meterSettingBase[7] = BrimeVexSettings.BASE_METER_M6_SETTING;
+                meterSettingBase[8] = BrimeVexSettings.BASE_METER_M7_SETTING;
+                meterSettingBase[9] = BrimeVexSettings.BASE_METER_M14_SETTING;
+                meterSettingBase[10] = BrimeVexSettings.BASE_METER_M8_SETTING;
+                meterSettingBase[11] = BrimeVexSettings.BASE_METER_M17_SETTING;
+                meterSettingBase[12] = BrimeVexSettings.BASE_METER_M9_SETTING;
+                meterSettingBase[13] = BrimeVexSettings.BASE_METER_M10_SETTING;
+                meterSettingBase[14] = BrimeVexSettings.BASE_METER_M11_SETTING;
+                meterSettingBase[15] = BrimeVexSettings.BASE_METER_M15_SETTING;
+                meterSettingBase[16] = BrimeVexSettings.BASE_METER_M12_SETTING;
+                meterSettingBase[17] = BrimeVexSettings.BASE_METER_M18_SETTING;
 
                 moduleSettings[LVMeteringSettings.Setting.NbVisibleColumn].Value = meteringDeserialize.NbColumns;
                 moduleSettings[LVMeteringSettings.Setting.NbVisibleRow].Value = meteringDeserialize.NbRows;
@@ -107,10 +107,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         }
                         // The setting gets a clone, so later edits to the local meterType are not
                         // shared with the stored setting.
-                        moduleSettings[tempSettingIndex[i] + 2].Value = meterType.Clone(); ;
-                        moduleSettings[tempSettingIndex[i]].Value = (LVEmsGlobal.MeterName)meteringDeserialize.MeterName[i];
-                        moduleSettings[tempSettingIndex[i] + 3].Value = meteringDeserialize.MeterOn[i];
-                        moduleSettings[tempSettingIndex[i] + 4].Value = meteringDeserialize.MeterCenter0[i];
+                        moduleSettings[meterSettingBase[i] + (int)BrimeVexSettings.MeterSetting.Type].Value = meterType.Clone();
+                        moduleSettings[meterSettingBase[i]].Value = (LVEmsGlobal.MeterName)meteringDeserialize.MeterName[i];
+                        moduleSettings[meterSettingBase[i] + (int)BrimeVexSettings.MeterSetting.On].Value = meteringDeserialize.MeterOn[i];
+                        moduleSettings[meterSettingBase[i] + (int)BrimeVexSettings.MeterSetting.Center_0].Value = meteringDeserialize.MeterCenter0[i];
                     }
                     int posTab;
 
@@ -134,7 +134,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     {
                         // The control of block posTab is placed at the saved position of that block.
                         meterGraphic.TableLayout.Controls.Add(meterTab[posTab], meteringDeserialize.MeterPosition[posTab].X, meteringDeserialize.MeterPosition[posTab].Y);
-                        moduleSettings[tempSettingIndex[posTab] + 1].Value = meteringDeserialize.MeterPosition[posTab];
+                        moduleSettings[meterSettingBase[posTab] + (int)BrimeVexSettings.MeterSetting.Position].Value = meteringDeserialize.MeterPosition[posTab];
                         
                     }
                     moduleSettings[LVMeteringSettings.Setting.MeterPosition].Value = meteringDeserialize.CurrentLayout;
@@ -370,30 +370,30 @@ namespace RaltaLia.GarmeTec.BrimeVex
             const int typeIndex = 2;
             const int onIndex = 3;
             const int center0Index = 4;
-            int[] tempSettingIndex = new int[18];
+            int[] meterSettingBase = new int[18];
             const int maxX = LVMeteringSettings.NbColumnMax;
-            tempSettingIndex[0] = 6;
-            tempSettingIndex[1] = 11;
-            tempSettingIndex[2] = 16;
-            tempSettingIndex[3] = 66;
-            tempSettingIndex[4] = 21;
-            tempSettingIndex[5] = 81;
-            tempSettingIndex[6] = 26;
-            tempSettingIndex[7] = 31;
-            tempSettingIndex[8] = 36;
-            tempSettingIndex[9] = 71;
-            tempSettingIndex[10] = 41;
-            tempSettingIndex[11] = 86;
-            tempSettingIndex[12] = 46;
-            tempSettingIndex[13] = 51;
-            tempSettingIndex[14] = 56;
-            tempSettingIndex[15] = 76;
-            tempSettingIndex[16] = 61;
-            tempSettingIndex[17] = 91;
+            meterSettingBase[0] = BrimeVexSettings.BASE_METER_M1_SETTING;
+            meterSettingBase[1] = BrimeVexSettings.BASE_METER_M2_SETTING;
+            meterSettingBase[2] = BrimeVexSettings.BASE_METER_M3_SETTING;
+            meterSettingBase[3] = BrimeVexSettings.BASE_METER_M13_SETTING;
+            meterSettingBase[4] = BrimeVexSettings.BASE_METER_M4_SETTING;
+            meterSettingBase[5] = BrimeVexSettings.BASE_METER_M16_SETTING;
+            meterSettingBase[6] = BrimeVexSettings.BASE_METER_M5_SETTING;
+            meterSettingBase[7] = BrimeVexSettings.BASE_METER_M6_SETTING;
+            meterSettingBase[8] = BrimeVexSettings.BASE_METER_M7_SETTING;
+            meterSettingBase[9] = BrimeVexSettings.BASE_METER_M14_SETTING;
+            meterSettingBase[10] = BrimeVexSettings.BASE_METER_M8_SETTING;
+            meterSettingBase[11] = BrimeVexSettings.BASE_METER_M17_SETTING;
+            meterSettingBase[12] = BrimeVexSettings.BASE_METER_M9_SETTING;
+            meterSettingBase[13] = BrimeVexSettings.BASE_METER_M10_SETTING;
+            meterSettingBase[14] = BrimeVexSettings.BASE_METER_M11_SETTING;
+            meterSettingBase[15] = BrimeVexSettings.BASE_METER_M15_SETTING;
+            meterSettingBase[16] = BrimeVexSettings.BASE_METER_M12_SETTING;
+            meterSettingBase[17] = BrimeVexSettings.BASE_METER_M18_SETTING;
 
             for (int i = 0; i < 18; i++)
             {
-                meteringSerialize.MeterName[i] = (int)(LVEmsGlobal.MeterName)moduleSettings[tempSettingIndex[i] + nameIndex].Value;
+                meteringSerialize.MeterName[i] = (int)(LVEmsGlobal.MeterName)moduleSettings[meterSettingBase[i] + nameIndex].Value;
             }
 
             // Block i belongs to the control with Tag i, whose Name is "M" + (i + 1) (the same
@@ -423,17 +423,17 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // The type's MeterTypeID is saved. On load it is cast back to
                 // LVEmsGlobal.MeterType and passed to GetMeterType, whose IDs run from 0 (none) to
                 // 14 (phase shift).
-                meteringSerialize.MeterType[i] = (int)((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).MeterTypeID;
-                meteringSerialize.MeterOn[i] = (bool)moduleSettings[tempSettingIndex[i] + onIndex].Value;
-                meteringSerialize.MeterCenter0[i] = (bool)moduleSettings[tempSettingIndex[i] + center0Index].Value;
-                meteringSerialize.MeterFunctionIndex[i] = ((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).Functions.CurrentFunctionIndex;
+                meteringSerialize.MeterType[i] = (int)((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).MeterTypeID;
+                meteringSerialize.MeterOn[i] = (bool)moduleSettings[meterSettingBase[i] + onIndex].Value;
+                meteringSerialize.MeterCenter0[i] = (bool)moduleSettings[meterSettingBase[i] + center0Index].Value;
+                meteringSerialize.MeterFunctionIndex[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).Functions.CurrentFunctionIndex;
                 // GetCurrentFunction is dereferenced directly here, so every stored meter type is
                 // expected to have a current function. The load path replaces types that lack one
                 // with the none type.
-                meteringSerialize.MeterFunctionID[i] = ((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).GetCurrentFunction().FunctionID;
-                meteringSerialize.MeterModeIndex[i] = ((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).GetCurrentFunction().CurrentModeIndex;
-                meteringSerialize.MeterUnitsIndex[i] = ((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).GetCurrentFunction().CurrentUnitsIndex;
-                meteringSerialize.MeterFunctionType[i] = (int)((LVMeterEmsType)moduleSettings[tempSettingIndex[i] + typeIndex].Value).GetCurrentFunction().Modes.CurrentType;
+                meteringSerialize.MeterFunctionID[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).GetCurrentFunction().FunctionID;
+                meteringSerialize.MeterModeIndex[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).GetCurrentFunction().CurrentModeIndex;
+                meteringSerialize.MeterUnitsIndex[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).GetCurrentFunction().CurrentUnitsIndex;
+                meteringSerialize.MeterFunctionType[i] = (int)((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).GetCurrentFunction().Modes.CurrentType;
             }
                     
             meteringSerialize.NbColumns = (int)moduleSettings[LVMeteringSettings.Setting.NbVisibleColumn].Value;
