@@ -73,20 +73,20 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 {
                     for (int i = 0; i < 18 ; i++)
                     {
-                        LVEmsGlobal.MeterType index = (LVEmsGlobal.MeterType)meteringDeserialize.MeterType[i];
-                        meterType = GetMeterType(index,samplingWindow);
-                        AddAIToMeterType(index, ref meterType,samplingWindow);
-                        int indexFun = meteringDeserialize.MeterFunctionIndex[i];
-                        if (daiVersion == "0" && index == LVEmsGlobal.MeterType.SPEED)
+                        LVEmsGlobal.MeterType savedType = (LVEmsGlobal.MeterType)meteringDeserialize.MeterType[i];
+                        meterType = GetMeterType(savedType,samplingWindow);
+                        AddAIToMeterType(savedType, ref meterType,samplingWindow);
+                        int functionIndex = meteringDeserialize.MeterFunctionIndex[i];
+                        if (daiVersion == "0" && savedType == LVEmsGlobal.MeterType.SPEED)
                         {
                             // When daiVersion is "0", a saved speed function index is one higher
                             // than the list built here, so it is shifted down by one. A saved
                             // index of 2 selects function 1.
-                            meterType.Functions.CurrentFunctionIndex = indexFun - 1;
+                            meterType.Functions.CurrentFunctionIndex = functionIndex - 1;
                         }
                         else
                         {
-                            meterType.Functions.CurrentFunctionIndex = indexFun;
+                            meterType.Functions.CurrentFunctionIndex = functionIndex;
                         }
 
                         
@@ -466,7 +466,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// </summary>
         public static int[][] GetLayoutFromPosition(Point[] pts)
         {
-            int[][] BidonCurrentLayout = new int[3][] {
+            int[][] layout = new int[3][] {
                 new int[6] { 0, 1, 2, 3, 4, 5 },
                 new int[6] { 6, 7, 8, 9, 10, 11 },
                 new int[6] { 12, 13, 14, 15, 16, 17 } };
@@ -478,13 +478,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     {
                         if (pts[i].X == k && pts[i].Y == j)
                         {
-                            BidonCurrentLayout[j][k] = i;
+                            layout[j][k] = i;
                             break;
                         }
                     }
                 }
             }
-            return BidonCurrentLayout;
+            return layout;
         }
 
         private delegate void MethodInvoker_AssignValuesToSettings(BrimeVexSerializable meteringDeserialize, LVMeteringGraphicPanel meterGraphic, string daiVersion);
