@@ -67,7 +67,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 moduleSettings[LVMeteringSettings.Setting.MeterPosition].Value = meteringDeserialize.CurrentLayout;
                 LVEmsGlobal.SamplingWindow samplingWindow = meteringDeserialize.SamplingWindow; 
                 moduleSettings[LVMeteringSettings.Setting.SamplingWindow].Value = samplingWindow;
-                moduleSettings[LVMeteringSettings.Setting.FundamentalFreq].Value = (float)meteringDeserialize.FundFreq;
+                moduleSettings[LVMeteringSettings.Setting.FundamentalFreq].Value = meteringDeserialize.FundFreq;
 
                 lock (moduleSettings)
                 {
@@ -423,7 +423,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // The type's MeterTypeID is saved. On load it is cast back to
                 // LVEmsGlobal.MeterType and passed to GetMeterType, whose IDs run from 0 (none) to
                 // 14 (phase shift).
-                meteringSerialize.MeterType[i] = (int)((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).MeterTypeID;
+                meteringSerialize.MeterType[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).MeterTypeID;
                 meteringSerialize.MeterOn[i] = (bool)moduleSettings[meterSettingBase[i] + onIndex].Value;
                 meteringSerialize.MeterCenter0[i] = (bool)moduleSettings[meterSettingBase[i] + center0Index].Value;
                 meteringSerialize.MeterFunctionIndex[i] = ((LVMeterEmsType)moduleSettings[meterSettingBase[i] + typeIndex].Value).Functions.CurrentFunctionIndex;
