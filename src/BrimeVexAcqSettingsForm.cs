@@ -176,7 +176,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     this.samplingWindow = LVEmsGlobal.SamplingWindow.Extended;
                     break;
             }
-            bool flag = false;
+            bool frequencyAccepted = false;
             if ((this.fundamentalFTextBox.NumericValue < 9.77f) || (this.fundamentalFTextBox.NumericValue > 175f))
             {
                 this.fundamentalFTextBox.Text = this.fundamentalFreq.ToString("#.00", CultureInfo.InvariantCulture);
@@ -185,9 +185,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             else
             {
                 this.fundamentalFreq = this.fundamentalFTextBox.NumericValue;
-                flag = true;
+                frequencyAccepted = true;
             }
-            if (flag)
+            if (frequencyAccepted)
             {
                 base.DialogResult = DialogResult.OK;
                 base.Close();
@@ -203,16 +203,16 @@ namespace RaltaLia.GarmeTec.BrimeVex
             switch (((ComboBox) sender).SelectedIndex)
             {
                 case 0:
-                    float num;
+                    float networkFrequency;
                     if ((this.networkFreq == LVEmsGlobal.ACNetwork.Freq_60) || (this.networkFreq == LVEmsGlobal.ACNetwork.FreqMulti_60))
                     {
-                        num = 60f;
+                        networkFrequency = 60f;
                     }
                     else
                     {
-                        num = 50f;
+                        networkFrequency = 50f;
                     }
-                    this.fundamentalFTextBox.Text = num.ToString("#.00", CultureInfo.InvariantCulture);
+                    this.fundamentalFTextBox.Text = networkFrequency.ToString("#.00", CultureInfo.InvariantCulture);
                     this.fundamentalFTextBox.Enabled = false;
                     break;
 
