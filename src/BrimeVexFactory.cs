@@ -43,22 +43,22 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             // Requests are matched only on the short interface name, so two interfaces with the
             // same name in different namespaces are treated alike.
-            string refString = interfaceType.Name;
-            Object o = null;
-            switch (refString)
+            string interfaceName = interfaceType.Name;
+            Object instance = null;
+            switch (interfaceName)
             {
                 case "IInstrument":
                     // Returns the single application instance that LVApp keeps for this type, not
                     // a new object for each request.
-                    o = (BrimeVex)LVApp.GetApp(typeof(BrimeVex));
+                    instance = (BrimeVex)LVApp.GetApp(typeof(BrimeVex));
                     break;
                 case "IWindowsFormProxy":
-                    Form f  = ((LVApp)BrimeVex.GetApp()).MainForm;
+                    Form mainForm  = ((LVApp)BrimeVex.GetApp()).MainForm;
                         // If the main form does not exist yet, the proxy result stays null and the
                         // caller gets null, not an exception.
-                        if (f == null)
+                        if (mainForm == null)
                             break;                
-                        o = new BrimeVexFormProxy(f);
+                        instance = new BrimeVexFormProxy(mainForm);
                         break;
                     
                 default:
@@ -66,7 +66,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     // type asked for and the factory.
                     throw new Exception("Le type " + interfaceType.FullName + " n'est pas connu de " + GetType().FullName);
             }
-            return o;
+            return instance;
         }
 
         #endregion
