@@ -53,7 +53,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     instance = (BrimeVex)LVApp.GetApp(typeof(BrimeVex));
                     break;
                 case "IWindowsFormProxy":
-                    Form mainForm  = ((LVApp)BrimeVex.GetApp()).MainForm;
+                    Form mainForm  = BrimeVex.GetApp().MainForm;
                         // If the main form does not exist yet, the proxy result stays null and the
                         // caller gets null, not an exception.
                         if (mainForm == null)
@@ -199,7 +199,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // The language is changed only when the form is not closing; the new value is also
                 // saved to the "Language" setting.
                 LVLanguage.SetLanguage(language);
-                ((LVApp)BrimeVex.GetApp()).Settings["Language"].Value = language;
+                BrimeVex.GetApp().Settings["Language"].Value = language;
             }
         }
         #endregion
