@@ -75,21 +75,21 @@ namespace RaltaLia.GarmeTec.BrimeVex
             mSettings.Add(new LVSetting(RefreshMode.Stopped, 2, typeof(RefreshMode)));
 
             // Default modules layout
-            int[][] i = new int[NbRowMax][];
+            int[][] layout = new int[NbRowMax][];
 
-            for (int j = 0; j < i.Length; j++)
+            for (int row = 0; row < layout.Length; row++)
             {
-                i[j] = new int[NbColumnMax];
+                layout[row] = new int[NbColumnMax];
 
-                for (int k = 0; k < i[j].Length; k++)
+                for (int column = 0; column < layout[row].Length; column++)
                 {
                     // Cells are numbered row by row: row 1, column 2 gets 1 * 6 + 2 = 8, and the
                     // numbers run from 0 to 17 with none repeated.
-                    i[j][k] = j * NbColumnMax + k;
+                    layout[row][column] = row * NbColumnMax + column;
                 }
             }
 
-            mSettings.Add(new LVSetting(i, 3, typeof(int)));
+            mSettings.Add(new LVSetting(layout, 3, typeof(int)));
         }
         #endregion
 
