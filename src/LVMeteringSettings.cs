@@ -70,9 +70,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
         public LVMeteringSettings()
         {
             // By default the whole grid is visible and refreshing is stopped.
-            mSettings.Add(new LVSetting(NbRowMax, 0, typeof(int)));
-            mSettings.Add(new LVSetting(NbColumnMax, 1, typeof(int)));
-            mSettings.Add(new LVSetting(RefreshMode.Stopped, 2, typeof(RefreshMode)));
+            mSettings.Add(new LVSetting(NbRowMax, (int)Setting.NbVisibleRow, typeof(int)));
+            mSettings.Add(new LVSetting(NbColumnMax, (int)Setting.NbVisibleColumn, typeof(int)));
+            mSettings.Add(new LVSetting(RefreshMode.Stopped, (int)Setting.RefreshMode, typeof(RefreshMode)));
 
             // Default modules layout
             int[][] layout = new int[NbRowMax][];
@@ -89,7 +89,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 }
             }
 
-            mSettings.Add(new LVSetting(layout, 3, typeof(int)));
+            mSettings.Add(new LVSetting(layout, (int)Setting.MeterPosition, typeof(int)));
         }
         #endregion
 
