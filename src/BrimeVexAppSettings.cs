@@ -8,11 +8,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
     {
         public BrimeVexAppSettings()
         {
-            this.mSettings.Add(new LVSetting("en", 0, typeof(string), (IValidater[]) null));
+            this.mSettings.Add(new LVSetting("en", (int) Setting.Language, typeof(string), (IValidater[]) null));
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-            this.mSettings.Add(new LVSetting(versionInfo.ProductVersion, 1, typeof(string)));
-            this.mSettings.Add(new LVSetting(0x7d9, 2, typeof(int)));
-            this.mSettings.Add(new LVSetting(DateTime.Now.Year, 3, typeof(int)));
+            this.mSettings.Add(new LVSetting(versionInfo.ProductVersion, (int) Setting.Version, typeof(string)));
+            this.mSettings.Add(new LVSetting(2009, (int) Setting.FromYear, typeof(int)));
+            this.mSettings.Add(new LVSetting(DateTime.Now.Year, (int) Setting.ToYear, typeof(int)));
         }
 
         protected override void OnSettingsChanged(object sender, EventArgs args)
