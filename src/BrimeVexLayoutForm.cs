@@ -541,7 +541,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             this.AssignLabelColors();
         }
 
-        private void OnRowValuedChanged(object sender, EventArgs e)
+        private void OnRowValueChanged(object sender, EventArgs e)
         {
             int index = Convert.ToInt32(this.layoutComboBox.SelectedItem);
             tempNbRowsLayout[index - 1] = (int)nbRowUpDown.Value;
@@ -790,7 +790,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             0,
             0,
             0});
-            this.nbRowUpDown.ValueChanged += new System.EventHandler(this.OnRowValuedChanged);
+            this.nbRowUpDown.ValueChanged += new System.EventHandler(this.OnRowValueChanged);
             // 
             // BrimeVexLayoutForm
             // 
