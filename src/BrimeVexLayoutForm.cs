@@ -331,19 +331,19 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 
         /// <summary>
-        /// The outer index of table is the row of a meterPosition-style array, despite the loop
-        /// names. X holds that row and Y holds the column, so callers pass Y as the column and X as
+        /// The outer index of table is the row of a meterPosition-style array.
+        /// X holds that row and Y holds the column, so callers pass Y as the column and X as
         /// the row. An absent tag yields (-1, -1).
         /// </summary>
         protected Point GetSpecificMeter(int[][] table, int tag)
         {
-            for(int col = 0; col < table.Length; col++)
+            for(int row = 0; row < table.Length; row++)
             {
-                for(int row = 0; row < table[col].Length; row++)
+                for(int col = 0; col < table[row].Length; col++)
                 {
-                    if(table[col][row] == tag) 
+                    if(table[row][col] == tag) 
                     {
-                        return new Point(col, row);
+                        return new Point(row, col);
                     }
                 }
             }
@@ -401,15 +401,15 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 rows = 3;
             }
 
-            for(int i = 0; i < 3; i++) 
+            for(int row = 0; row < 3; row++) 
             {
-                for(int j = 0; j < 6; j++)
+                for(int col = 0; col < 6; col++)
                 {
                     Control currentControl = 
-                        tableLayoutPanel.GetControlFromPosition(j, i);
+                        tableLayoutPanel.GetControlFromPosition(col, row);
                     if(currentControl != null)
                     {
-                        if(i < rows && j < cols)
+                        if(row < rows && col < cols)
                         {
                             currentControl.ForeColor = Color.Red;
                         }
@@ -536,15 +536,15 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
         private void OnColumnValueChanged(object sender, EventArgs e)
         {
-            int index = Convert.ToInt32(this.layoutComboBox.SelectedItem);
-            tempNbColsLayout[index - 1] = (int)nbColumnUpDown.Value;
+            int selectedLayout = Convert.ToInt32(this.layoutComboBox.SelectedItem);
+            tempNbColsLayout[selectedLayout - 1] = (int)nbColumnUpDown.Value;
             this.AssignLabelColors();
         }
 
         private void OnRowValueChanged(object sender, EventArgs e)
         {
-            int index = Convert.ToInt32(this.layoutComboBox.SelectedItem);
-            tempNbRowsLayout[index - 1] = (int)nbRowUpDown.Value;
+            int selectedLayout = Convert.ToInt32(this.layoutComboBox.SelectedItem);
+            tempNbRowsLayout[selectedLayout - 1] = (int)nbRowUpDown.Value;
             this.AssignLabelColors();
         }
 
