@@ -388,22 +388,22 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 cols = 0;
             }
-            else if(cols > 6)
+            else if(cols > nbColumn)
             {
-                cols = 6;
+                cols = nbColumn;
             }
             if(rows < 0)
             {
                 rows = 0;
             }
-            else if(rows > 3)
+            else if(rows > nbRow)
             {
-                rows = 3;
+                rows = nbRow;
             }
 
-            for(int row = 0; row < 3; row++) 
+            for(int row = 0; row < nbRow; row++) 
             {
-                for(int col = 0; col < 6; col++)
+                for(int col = 0; col < nbColumn; col++)
                 {
                     Control currentControl = 
                         tableLayoutPanel.GetControlFromPosition(col, row);
