@@ -307,24 +307,24 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             meterPosition = CloneTwoDimensionalArray(layoutToReorganize);
 
-            ArrayList controlToRemove = new ArrayList();
+            ArrayList removedControls = new ArrayList();
             // Removes from the last index down, so RemoveAt never shifts a control that has not
             // been visited yet.
             for(int i = tableLayoutPanel.Controls.Count - 1; i >= 0; i--)
             {    
-                controlToRemove.Add(tableLayoutPanel.Controls[i]);
+                removedControls.Add(tableLayoutPanel.Controls[i]);
                 tableLayoutPanel.Controls.RemoveAt(i);
             }
 
-            for(int i = 0; i < controlToRemove.Count; i++)
+            for(int i = 0; i < removedControls.Count; i++)
             {
                 Point specificMeter = this.GetSpecificMeter(meterPosition, 
-                    (int)((DragAndDropLabel)controlToRemove[i]).Tag);
+                    (int)((DragAndDropLabel)removedControls[i]).Tag);
 
                 // If the tag is not found, both coordinates are -1, which lets the panel put the
                 // label in the next free cell.
                 tableLayoutPanel.Controls.Add(
-                    (DragAndDropLabel)controlToRemove[i], 
+                    (DragAndDropLabel)removedControls[i], 
                     specificMeter.Y, specificMeter.X);
             }
             AssignLabelColors();
