@@ -322,11 +322,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			{
 				// The handler is attached before the window is read, so later changes to setting 4
 				// reach OnSettingChanged.
-				appModule.Settings[4].SettingChanged += new EventHandler(OnSettingChanged);
+				appModule.Settings[(int)BrimeVexSettings.EmsSetting.SamplingWindow].SettingChanged += new EventHandler(OnSettingChanged);
 
 				// Must be read before InitializeTypeListBox, which passes it to the voltage,
 				// current and power-factor functions.
-				samplingWindow = (int)appModule.Settings[4].Value;
+				samplingWindow = (int)appModule.Settings[(int)BrimeVexSettings.EmsSetting.SamplingWindow].Value;
 			}
 
             InitializeMeterComboBox();
@@ -1067,7 +1067,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Only setting 4, the AI sampling window, matters here. An unchanged value leaves
 			// everything as is.
 			int settingID = ((LVSetting)sender).Id;
-			if (settingID != 4 ) // AI Sampling window changed...
+			if (settingID != (int)BrimeVexSettings.EmsSetting.SamplingWindow ) // AI Sampling window changed...
 			{
 				return;
 			}
@@ -1403,7 +1403,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			{
 				case ((int)LVEmsGlobal.AITypeEnum.voltageAI):
 					//Voltage
-					if (samplingWindow == 0)
+					if (samplingWindow == (int)LVEmsGlobal.SamplingWindow.EntireWindow)
 					{
 						func = new MeterModeCouplingV_AI_Ex();
 					}
@@ -1419,7 +1419,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					break;
 				case ((int)LVEmsGlobal.AITypeEnum.currentAI):
 					//Current
-					if (samplingWindow == 0)
+					if (samplingWindow == (int)LVEmsGlobal.SamplingWindow.EntireWindow)
 					{
 						func = new MeterModeCouplingI_AI_Ex();
 					}
