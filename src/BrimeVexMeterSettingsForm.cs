@@ -154,14 +154,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 // Before the refresh, the torque and speed types are forced onto these two meters.
                 // The refresh then only rematches functions on meters of those types.
-                if (types[6] == 5) // CH7 AI is connected to a torque sensor PCS or PCM.
+                if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_80, 10, new LVMeterTorqueFunction());
                     settings[meterNames[15] + 2].Value = newType;
                     newType.Functions.CurrentFunctionID = 7;
                 }
 
-                if (types[7] == 2) // CH8 AI is connected to a rotating speed.
+                if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_81, 11, new LVMeterSpeedFunction());
                     settings[meterNames[16] + 2].Value = newType;
@@ -175,12 +175,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // RefreshAIFunctionTypes overwrites CurrentFunctionID with the one it finds by name.
             if (meteringLoading)
             {
-                if (types[6] == 5) // CH7 AI is connected to a torque sensor PCS or PCM.
+                if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
                     ((LVMeterEmsType)settings[meterNames[15] + 2].Value).Functions.CurrentFunctionID = 7;
                 }
 
-                if (types[7] == 2) // CH8 AI is connected to a rotating speed.
+                if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
                     ((LVMeterEmsType)settings[meterNames[16] + 2].Value).Functions.CurrentFunctionID = 8;
                 }
@@ -1523,7 +1523,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			{
 				// AI types 4 and 5 both add a torque function at ID i + 1, after removing any
 				// earlier one and function 0, so repeated calls do not duplicate it.
-				if (this.aiTypes[i] == 4)
+				if (this.aiTypes[i] == (int)LVEmsGlobal.AITypeEnum.torqueCWSensorAI)
 				{
 					functionName = GetAIFunctionName(i);
                     int index = FindIndexMeterType(10);
@@ -1532,7 +1532,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     newMeterEfficiency.Functions.RemoveFunction(0);
                     newMeterEfficiency.Functions.AddFunction(functionName, i + 1, new MeterModeTorque(unitsType));
 				}
-                else if (this.aiTypes[i] == 5)
+                else if (this.aiTypes[i] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI)
                 {
                     functionName = GetAIFunctionName(i);
                     int index = FindIndexMeterType(10);
@@ -1583,7 +1583,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             newMeterPm.Functions.RemoveFunction(16); // Add if needed
             // When CH7 holds type 4, the power-based Pm mode is used; otherwise the AI mode is
             // used.
-            if (aiTypes[6] == 4)
+            if (aiTypes[6] == (int)LVEmsGlobal.AITypeEnum.torqueCWSensorAI)
             {
                 newMeterPm.Functions.AddFunction(Resources.Translation.Strings.PmAI7_8, 16, new MeterModePowerPm(unitsType)); // Add if needed
             }
@@ -1637,7 +1637,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             // When CH7 holds type 4, the ratios involving Pm use the Pm efficiency mode. P2 / P1
             // never does.
-            if (aiTypes[6] == 4)
+            if (aiTypes[6] == (int)LVEmsGlobal.AITypeEnum.torqueCWSensorAI)
             {
                 newMeterEfficiency.Functions.AddFunction("Pm / P1", 0, new MeterModeEfficiencyPm());
                 newMeterEfficiency.Functions.AddFunction("Pm / (P1 + P2)", 1, new MeterModeEfficiencyPm());
