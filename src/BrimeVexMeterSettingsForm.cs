@@ -156,14 +156,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // The refresh then only rematches functions on meters of those types.
                 if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
-                    newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_80, 10, new LVMeterTorqueFunction());
+                    newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_80, (int)LVEmsGlobal.MeterType.TORQUE, new LVMeterTorqueFunction());
                     settings[meterNames[15] + 2].Value = newType;
                     newType.Functions.CurrentFunctionID = 7;
                 }
 
                 if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
-                    newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_81, 11, new LVMeterSpeedFunction());
+                    newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_81, (int)LVEmsGlobal.MeterType.SPEED, new LVMeterSpeedFunction());
                     settings[meterNames[16] + 2].Value = newType;
                     newType.Functions.CurrentFunctionID = 8;
                 }
@@ -1081,9 +1081,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					// Each replaces its list item and every meter of that type, keeping that
 					// meter's function, mode, units, display and label.
 					name = RaltaLia.GarmeTec.BrimeVex.Resources.Translation.Strings.LKEY_72;
-					newType = new LVMeterEmsType(name, 1, new LVMeterVoltageFunction(this.samplingWindow));
+					newType = new LVMeterEmsType(name, (int)LVEmsGlobal.MeterType.VOLTAGE, new LVMeterVoltageFunction(this.samplingWindow));
 
-					tIdx = FindIndexMeterType(1);
+					tIdx = FindIndexMeterType((int)LVEmsGlobal.MeterType.VOLTAGE);
 					if (tIdx >= 0 && tIdx < this.typeListBox.Items.Count)
 					{
 						typeListBox.Items[tIdx] = newType;
@@ -1092,7 +1092,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						m = 6 + (i * 5);
                         oldMeterSetting = activeSettings[m + 2];
-						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == 1)
+						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.VOLTAGE)
 						{
 							// update the meter settings
 							newType.Functions.CurrentFunctionID = ((LVMeterEmsType)oldMeterSetting.Value).Functions.CurrentFunctionID;
@@ -1109,9 +1109,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 					// Current now
 					name = RaltaLia.GarmeTec.BrimeVex.Resources.Translation.Strings.LKEY_73;
-					newType = new LVMeterEmsType(name, 2, new LVMeterCurrentFunction(this.samplingWindow));
+					newType = new LVMeterEmsType(name, (int)LVEmsGlobal.MeterType.CURRENT, new LVMeterCurrentFunction(this.samplingWindow));
 
-					tIdx = FindIndexMeterType(2);
+					tIdx = FindIndexMeterType((int)LVEmsGlobal.MeterType.CURRENT);
 					if (tIdx >= 0 && tIdx < this.typeListBox.Items.Count)
 					{
 						typeListBox.Items[tIdx] = newType;
@@ -1120,7 +1120,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						m = 6 + (i * 5);
                         oldMeterSetting = activeSettings[m + 2];
-						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == 2)
+						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.CURRENT)
 						{
 							// update the meter settings
 							newType.Functions.CurrentFunctionID = ((LVMeterEmsType)oldMeterSetting.Value).Functions.CurrentFunctionID;
@@ -1134,9 +1134,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 					// powerFactor too
 					name = RaltaLia.GarmeTec.BrimeVex.Resources.Translation.Strings.LKEY_77;
-					newType = new LVMeterEmsType(name, 6, new LVMeterPowerFactorFunction(this.samplingWindow));
+					newType = new LVMeterEmsType(name, (int)LVEmsGlobal.MeterType.POWERFACTOR, new LVMeterPowerFactorFunction(this.samplingWindow));
 
-					tIdx = FindIndexMeterType(6);
+					tIdx = FindIndexMeterType((int)LVEmsGlobal.MeterType.POWERFACTOR);
 					if (tIdx >= 0 && tIdx < this.typeListBox.Items.Count)
 					{
 						typeListBox.Items[tIdx] = newType;
@@ -1145,7 +1145,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						m = 6 + (i * 5);
                         oldMeterSetting = activeSettings[m + 2];
-						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == 6)
+						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.POWERFACTOR)
 						{
 							// update the meter settings
 							newType.Functions.CurrentFunctionID = ((LVMeterEmsType)oldMeterSetting.Value).Functions.CurrentFunctionID;
@@ -1411,7 +1411,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						func = new MeterModeCouplingV_AI();
 					}
-                    index = FindIndexMeterType(1);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.VOLTAGE);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     // Voltage and current AI functions use IDs 17 + ai, that is, 17 to 24 for AIs
                     // 0 to 7.
@@ -1427,14 +1427,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						func = new MeterModeCouplingI_AI();
 					}
-                    index = FindIndexMeterType(2);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.CURRENT);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     m.Functions.AddFunction(aiName, 17 + ai, func);
 					break;
 				case ((int)LVEmsGlobal.AITypeEnum.frequencyAI):
 					//Frequency
 					func = new MeterModeFrequency_AI();
-                    index = FindIndexMeterType(7);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.FREQUENCY);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     // Frequency AI functions use IDs 8 + ai, that is, 8 to 15.
                     m.Functions.AddFunction(aiName, 8 + ai, func);
@@ -1442,7 +1442,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				case ((int)LVEmsGlobal.AITypeEnum.phaseAngleAI):
 					//Phase-angle
 					func = new MeterModePhaseAngle_AI();
-                    index = FindIndexMeterType(13);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.PHASEANGLE);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     // Phase-angle, ratio and torque drop their function 0 before adding the AI one
                     // at 1 + ai, that is, 1 to 8.
@@ -1452,7 +1452,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 case ((int)LVEmsGlobal.AITypeEnum.ratioAI):
                     //Ratio
                     func = new MeterModeRatio_AI();
-                    index = FindIndexMeterType(12);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.RATIO);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     m.Functions.RemoveFunction(0);
                     m.Functions.AddFunction(aiName, 1 + ai, func);
@@ -1460,7 +1460,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 				case ((int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI):
 					//Rotation Speed
-                    index = FindIndexMeterType(11);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.SPEED);
                     m = (LVMeterEmsType)typeListBox.Items[index];
 					// Only CH8 (1 + ai == 8) gets the plain rotating-speed mode. The other AIs get
 					// the AI variant.
@@ -1473,7 +1473,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 				case ((int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI_DC):
 					//Rotation Speed
-                    index = FindIndexMeterType(11);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.SPEED);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     if ((1 + ai) == 8)
 						func = new MeterModeRotSpeed();
@@ -1483,7 +1483,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					break;
 				case ((int)LVEmsGlobal.AITypeEnum.torqueCWSensorAI):
 					//CW
-                    index = FindIndexMeterType(10);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     m.Functions.RemoveFunction(0);
 					func = new MeterModeTorque(this.unitsType);
@@ -1491,7 +1491,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					break;
 				case ((int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI):
 					//CCW
-                    index = FindIndexMeterType(10);
+                    index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
                     m = (LVMeterEmsType)typeListBox.Items[index];
                     m.Functions.RemoveFunction(0);
 					func = new MeterModeTorque_AI(this.unitsType);
@@ -1526,7 +1526,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				if (this.aiTypes[i] == (int)LVEmsGlobal.AITypeEnum.torqueCWSensorAI)
 				{
 					functionName = GetAIFunctionName(i);
-                    int index = FindIndexMeterType(10);
+                    int index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
                     newMeterEfficiency = (LVMeterEmsType)typeListBox.Items[index];
                     newMeterEfficiency.Functions.RemoveFunction(i + 1);
                     newMeterEfficiency.Functions.RemoveFunction(0);
@@ -1535,7 +1535,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 else if (this.aiTypes[i] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI)
                 {
                     functionName = GetAIFunctionName(i);
-                    int index = FindIndexMeterType(10);
+                    int index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
                     newMeterEfficiency = (LVMeterEmsType)typeListBox.Items[index];
                     newMeterEfficiency.Functions.RemoveFunction(i + 1);
                     newMeterEfficiency.Functions.RemoveFunction(0);
@@ -1578,7 +1578,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             // The Pm function is always ID 16 of the power type. It is removed first, so the add
             // never duplicates it.
-            index = FindIndexMeterType(3);
+            index = FindIndexMeterType((int)LVEmsGlobal.MeterType.POWER);
             newMeterPm = (LVMeterEmsType)typeListBox.Items[index];
             newMeterPm.Functions.RemoveFunction(16); // Add if needed
             // When CH7 holds type 4, the power-based Pm mode is used; otherwise the AI mode is
@@ -1621,7 +1621,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVMeterEmsType newMeterEfficiency;
             LVSetting existingSetting;
 
-            index = FindIndexMeterType(4);
+            index = FindIndexMeterType((int)LVEmsGlobal.MeterType.EFFICIENCY);
             // IDs 0 to 6 are removed and re-added on every call, so the seven ratios always exist
             // once.
             newMeterEfficiency = (LVMeterEmsType)typeListBox.Items[index];
