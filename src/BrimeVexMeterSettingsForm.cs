@@ -144,7 +144,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// <param name="types"></param>
         public void AIChanged(int[] types)
         {
-            LVCommonSettings settings = (LVCommonSettings)BrimeVex.GetApp().Module.Settings;
+            LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
             LVMeterEmsType newType = null;
             // Start of each meter's five-setting block, 6 + 5 * i for i = 0..17. For example,
             // meterNames[15] = 81, so its type setting is 83; meterNames[16] = 86 gives 88.
@@ -494,7 +494,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             }
             // The list item is cloned so the setting never shares its object with the list. Edits
             // to one do not leak into the other.
-            type = (LVMeterEmsType)((LVMeterEmsType)typeListBox.Items[typeListBox.SelectedIndex]).Clone();
+            type = ((LVMeterEmsType)typeListBox.Items[typeListBox.SelectedIndex]).Clone();
 
             if (type == null)
             {
@@ -1285,10 +1285,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         }
                     }
 
-                    ((LVMeterEmsType)newMTtoReplace[aiTypes[i]]).Functions.CurrentFunctionID = functionID;
-                    ((LVMeterEmsType)newMTtoReplace[aiTypes[i]]).GetCurrentFunction().CurrentModeIndex = 0;
-                    ((LVMeterEmsType)newMTtoReplace[aiTypes[i]]).GetCurrentFunction().CurrentUnitsIndex = 0;
-                    ((LVMeterEmsType)newMTtoReplace[aiTypes[i]]).GetCurrentFunction().Label = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().Label; // Prevent name loss or change.
+                    newMTtoReplace[aiTypes[i]].Functions.CurrentFunctionID = functionID;
+                    newMTtoReplace[aiTypes[i]].GetCurrentFunction().CurrentModeIndex = 0;
+                    newMTtoReplace[aiTypes[i]].GetCurrentFunction().CurrentUnitsIndex = 0;
+                    newMTtoReplace[aiTypes[i]].GetCurrentFunction().Label = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().Label; // Prevent name loss or change.
                     // Hook onto Setting (Serialization in play) LVMeterEMSType
                     oldMT.Value = newMTtoReplace[aiTypes[i]].Clone();
                 }
@@ -1307,12 +1307,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				{
                     if (newMTtoReplace[k] != null)
                     {
-                        if (((LVMeterEmsType)oldMT.Value).MeterTypeID == ((LVMeterEmsType)newMTtoReplace[k]).MeterTypeID)
+                        if (((LVMeterEmsType)oldMT.Value).MeterTypeID == newMTtoReplace[k].MeterTypeID)
                         {
-                            ((LVMeterEmsType)newMTtoReplace[k]).Functions.CurrentFunctionID = ((LVMeterEmsType)oldMT.Value).Functions.CurrentFunctionID;
-                            ((LVMeterEmsType)newMTtoReplace[k]).GetCurrentFunction().Label = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().Label;
-                            ((LVMeterEmsType)newMTtoReplace[k]).GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().CurrentModeIndex;
-                            ((LVMeterEmsType)newMTtoReplace[k]).GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().CurrentUnitsIndex;
+                            newMTtoReplace[k].Functions.CurrentFunctionID = ((LVMeterEmsType)oldMT.Value).Functions.CurrentFunctionID;
+                            newMTtoReplace[k].GetCurrentFunction().Label = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().Label;
+                            newMTtoReplace[k].GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().CurrentModeIndex;
+                            newMTtoReplace[k].GetCurrentFunction().CurrentUnitsIndex = ((LVMeterEmsType)oldMT.Value).GetCurrentFunction().CurrentUnitsIndex;
 
                             // Copies this meter's own function, label, mode and units onto a fresh
                             // clone of the rebuilt type, so meters of the same type never share
