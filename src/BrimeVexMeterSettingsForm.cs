@@ -147,8 +147,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
             LVMeterEmsType newType = null;
             // Start of each meter's five-setting block, 6 + 5 * i for i = 0..17. For example,
-            // meterNames[15] = 81, so its type setting is 83; meterNames[16] = 86 gives 88.
-            int[] meterNames = new int[]{ 6, 11, 16, 21, 26, 31, 36, 41, 46, 51, 56, 61, 66, 71, 76, 81, 86, 91 };
+            // meterBlockStarts[15] = 81, so its type setting is 83; meterBlockStarts[16] = 86 gives 88.
+            int[] meterBlockStarts = new int[]{ 6, 11, 16, 21, 26, 31, 36, 41, 46, 51, 56, 61, 66, 71, 76, 81, 86, 91 };
 
             if (meteringLoading)
             {
@@ -157,14 +157,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_80, (int)LVEmsGlobal.MeterType.TORQUE, new LVMeterTorqueFunction());
-                    settings[meterNames[15] + 2].Value = newType;
+                    settings[meterBlockStarts[15] + 2].Value = newType;
                     newType.Functions.CurrentFunctionID = 7;
                 }
 
                 if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_81, (int)LVEmsGlobal.MeterType.SPEED, new LVMeterSpeedFunction());
-                    settings[meterNames[16] + 2].Value = newType;
+                    settings[meterBlockStarts[16] + 2].Value = newType;
                     newType.Functions.CurrentFunctionID = 8;
                 }
             }
@@ -177,12 +177,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
-                    ((LVMeterEmsType)settings[meterNames[15] + 2].Value).Functions.CurrentFunctionID = 7;
+                    ((LVMeterEmsType)settings[meterBlockStarts[15] + 2].Value).Functions.CurrentFunctionID = 7;
                 }
 
                 if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
-                    ((LVMeterEmsType)settings[meterNames[16] + 2].Value).Functions.CurrentFunctionID = 8;
+                    ((LVMeterEmsType)settings[meterBlockStarts[16] + 2].Value).Functions.CurrentFunctionID = 8;
                 }
 
                 // The flag covers only the first AI report after SetMeteringLoading. Later reports
@@ -244,27 +244,27 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		{
 			base.OnTranslate(sender, e);
 
-			Type ResourceManagerAssembly = typeof(Strings);
+			Type strings = typeof(Strings);
 
-			LVThreadSafe.SetPropertyFromResKey(meterLabel, ResourceManagerAssembly, "LKEY_108", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(labelLabel, ResourceManagerAssembly, "LKEY_56", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(modeLabel, ResourceManagerAssembly, "LKEY_57", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(scaleLabel, ResourceManagerAssembly, "LKEY_58", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(typeLabel, ResourceManagerAssembly, "LKEY_59", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(inputLabel, ResourceManagerAssembly, "LKEY_60", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(meterLabel, strings, "LKEY_108", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(labelLabel, strings, "LKEY_56", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(modeLabel, strings, "LKEY_57", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(scaleLabel, strings, "LKEY_58", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(typeLabel, strings, "LKEY_59", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(inputLabel, strings, "LKEY_60", "Text", null);
 
-			LVThreadSafe.SetPropertyFromResKey(displayGroupBox, ResourceManagerAssembly, "LKEY_61", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(analogRadioButton, ResourceManagerAssembly, "LKEY_63", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(digitalRadioButton, ResourceManagerAssembly, "LKEY_62", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(onCheckBox, ResourceManagerAssembly, "LKEY_64", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(centerCheckBox, ResourceManagerAssembly, "LKEY_65", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(displayGroupBox, strings, "LKEY_61", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(analogRadioButton, strings, "LKEY_63", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(digitalRadioButton, strings, "LKEY_62", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(onCheckBox, strings, "LKEY_64", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(centerCheckBox, strings, "LKEY_65", "Text", null);
 
-			LVThreadSafe.SetPropertyFromResKey(applyButton, ResourceManagerAssembly, "LKEY_66", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(cancelButton, ResourceManagerAssembly, "LKEY_67", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(okButton, ResourceManagerAssembly, "LKEY_68", "Text", null);
-			LVThreadSafe.SetPropertyFromResKey(helpButton, ResourceManagerAssembly, "LKEY_69", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(applyButton, strings, "LKEY_66", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(cancelButton, strings, "LKEY_67", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(okButton, strings, "LKEY_68", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(helpButton, strings, "LKEY_69", "Text", null);
 
-			LVThreadSafe.SetPropertyFromResKey(this, ResourceManagerAssembly, "MeterSettings", "Text", null);
+			LVThreadSafe.SetPropertyFromResKey(this, strings, "MeterSettings", "Text", null);
 
             // The type list is rebuilt with translated names, which discards the AI functions.
             // That is why the AI groups are requested again afterwards.
@@ -280,8 +280,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// <param name="meterPosition"></param>
         public void SelectMeter(Point meterPosition)
         {
-            BrimeVexSettings mSettings = (BrimeVexSettings)BrimeVex.GetApp().Module.Settings;
-            LVEmsGlobal.MeterName meter = mSettings.GetMeterIDFromPosition(meterPosition);
+            BrimeVexSettings settings = (BrimeVexSettings)BrimeVex.GetApp().Module.Settings;
+            LVEmsGlobal.MeterName meter = settings.GetMeterIDFromPosition(meterPosition);
             // Setting SelectedItem fires the selection handler, which reloads every control from
             // that meter's settings.
             meterComboBox.SelectedItem = meter;
@@ -530,15 +530,15 @@ namespace RaltaLia.GarmeTec.BrimeVex
         private void OnFunctionListBoxSelectedIndexChanged(object sender, System.EventArgs e)
         {
             LVListBox lb = (LVListBox)sender;
-            int m;
+            int savedTypeID;
             LVFunction newFunction;
 
             LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
             LVMeterEmsType existingType = (LVMeterEmsType)typeListBox.SelectedItem;
             int index = (int)meterComboBox.SelectedItem;
-            int m2 = 6 + (index * 5);
+            int m = 6 + (index * 5);
             // Recorded before the range check, for the same comparison in ApplyChanges.
-            lastFunction = ((LVMeterEmsType)activeSettings[m2 + 2].Value).Functions.CurrentFunctionID;
+            lastFunction = ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID;
 
             if (lb.SelectedIndex < 0 || lb.SelectedIndex >= lb.Items.Count)
             {
@@ -549,25 +549,25 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // The mode list must be rebuilt from the new function before a mode is selected below.
             BuildMode();
 
-            index = ((LVMeterEmsType)activeSettings[m2 + 2].Value).Functions.CurrentFunctionID;
-            m = ((LVMeterEmsType)activeSettings[m2 + 2].Value).MeterTypeID;
+            index = ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID;
+            savedTypeID = ((LVMeterEmsType)activeSettings[m + 2].Value).MeterTypeID;
 
             // A new type or function goes back to the first mode and takes the panel kind
             // currently chosen on the radio buttons.
-            if (existingType.MeterTypeID != m || newFunction.FunctionID != index)
+            if (existingType.MeterTypeID != savedTypeID || newFunction.FunctionID != index)
             {
-                ((LVMeterEmsType)activeSettings[m2 + 2].Value).Functions.CurrentFunctionID = newFunction.FunctionID;
+                ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID = newFunction.FunctionID;
 
                 newFunction.Modes.CurrentType = (digitalRadioButton.Checked ? DeviceType.DigitalPanel : DeviceType.AnalogPanel);
                 labelTextBox.Text = newFunction.Label;
 
                 if (analogRadioButton.Checked)
                 {
-                    ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.AnalogPanel;
+                    ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.AnalogPanel;
                 }
                 else
                 {
-                    ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.DigitalPanel;
+                    ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.DigitalPanel;
                 }
 
                 if (modeComboBox.Items.Count >= 0)
@@ -579,10 +579,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 // Same type or function. Lets update the mode and unit anyways because this
                 // part will be the same between in and out of the metering section. 
-                newFunction.Modes.CurrentType = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Modes.CurrentType;
-                labelTextBox.Text = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().Label;
+                newFunction.Modes.CurrentType = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType;
+                labelTextBox.Text = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Label;
 
-                index = ((LVMeterEmsType)activeSettings[m2 + 2].Value).GetCurrentFunction().CurrentModeIndex;
+                index = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().CurrentModeIndex;
                 if (index >= 0 && index < this.modeComboBox.Items.Count)
                 {
                     modeComboBox.SelectedIndex = index;
@@ -1190,7 +1190,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVModule activeModule = BrimeVex.GetApp().Module;
 			LVMeteringSettings activeSettings = (LVMeteringSettings)activeModule.Settings;
 			int m = 0;
-            int[] typeIndex = new int[8];
+            int[] oldTypeID = new int[8];
             string[] oldMTlabel = new string[8];
             ArrayList[] meterOffsetIndex = new ArrayList[8]; // meter position tied to specific AI
             // Nine slots, one per AI type value. Unused slots stay null and are skipped in the
@@ -1214,7 +1214,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // These are gathered from the previous aiTypes, before the new ones are assigned
                 // below. The meters to rebuild are the ones still showing the function this AI
                 // produced under its old type.
-                typeIndex[i] = (int)GetMeterType((LVEmsGlobal.AITypeEnum)aiTypes[i]);
+                oldTypeID[i] = (int)GetMeterType((LVEmsGlobal.AITypeEnum)aiTypes[i]);
             }
 
             // Pick every meter related to the AI, so it can be swapped out with its replacement.
@@ -1228,7 +1228,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     // A meter is tied to AI i only if both its type ID and its function text
                     // match. This text comparison needs GetAIFunctionName and the stored function
                     // names to come from the same UI culture.
-                    if (((LVMeterEmsType)oldMT.Value).MeterTypeID == typeIndex[i] &&
+                    if (((LVMeterEmsType)oldMT.Value).MeterTypeID == oldTypeID[i] &&
                         (((LVMeterEmsType)oldMT.Value).GetCurrentFunction()).ToString() == oldMTlabel[i])
                     {
                         meterOffsetIndex[i].Add(m);
@@ -1509,7 +1509,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             BrimeVexModule activeModule = BrimeVex.GetApp().Module;
             BrimeVexSettings activeSettings = (BrimeVexSettings)activeModule.Settings;
             LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
-            LVMeterEmsType newMeterEfficiency = null;
+            LVMeterEmsType newMeterTorque = null;
             string functionName;
             // Resource strings are read in the selected language so function names match those
             // built elsewhere.
@@ -1527,33 +1527,33 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				{
 					functionName = GetAIFunctionName(i);
                     int index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
-                    newMeterEfficiency = (LVMeterEmsType)typeListBox.Items[index];
-                    newMeterEfficiency.Functions.RemoveFunction(i + 1);
-                    newMeterEfficiency.Functions.RemoveFunction(0);
-                    newMeterEfficiency.Functions.AddFunction(functionName, i + 1, new MeterModeTorque(unitsType));
+                    newMeterTorque = (LVMeterEmsType)typeListBox.Items[index];
+                    newMeterTorque.Functions.RemoveFunction(i + 1);
+                    newMeterTorque.Functions.RemoveFunction(0);
+                    newMeterTorque.Functions.AddFunction(functionName, i + 1, new MeterModeTorque(unitsType));
 				}
                 else if (this.aiTypes[i] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI)
                 {
                     functionName = GetAIFunctionName(i);
                     int index = FindIndexMeterType((int)LVEmsGlobal.MeterType.TORQUE);
-                    newMeterEfficiency = (LVMeterEmsType)typeListBox.Items[index];
-                    newMeterEfficiency.Functions.RemoveFunction(i + 1);
-                    newMeterEfficiency.Functions.RemoveFunction(0);
-                    newMeterEfficiency.Functions.AddFunction(functionName, i + 1, new MeterModeTorque_AI(unitsType));
+                    newMeterTorque = (LVMeterEmsType)typeListBox.Items[index];
+                    newMeterTorque.Functions.RemoveFunction(i + 1);
+                    newMeterTorque.Functions.RemoveFunction(0);
+                    newMeterTorque.Functions.AddFunction(functionName, i + 1, new MeterModeTorque_AI(unitsType));
                 }
 			}
 			// Holds the torque type when any AI gives torque. Every torque meter is then re-cloned
 			// with its own choices and the current units type.
-			if (newMeterEfficiency != null) // at least one torque sensor is known
+			if (newMeterTorque != null) // at least one torque sensor is known
 			{
                 // Replace existing torque meters if any with alternative torque meter.
                 for (int i = 0; i < 18; i++)
                 {
                     int index = (6 + (i * 5)) + 2;
                     LVSetting setting = activeModule.Settings[index];
-                    LVMeterEmsType type = newMeterEfficiency.Clone();
+                    LVMeterEmsType type = newMeterTorque.Clone();
 
-                    if (((LVMeterEmsType)setting.Value).MeterTypeID == newMeterEfficiency.MeterTypeID)
+                    if (((LVMeterEmsType)setting.Value).MeterTypeID == newMeterTorque.MeterTypeID)
                     {
                         type.Functions.CurrentFunctionID = ((LVMeterEmsType)setting.Value).Functions.CurrentFunctionID;
                         type.GetCurrentFunction().CurrentModeIndex = ((LVMeterEmsType)setting.Value).GetCurrentFunction().CurrentModeIndex;
