@@ -157,14 +157,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_80, (int)LVEmsGlobal.MeterType.TORQUE, new LVMeterTorqueFunction());
-                    settings[meterBlockStarts[15] + 2].Value = newType;
+                    settings[meterBlockStarts[15] + (int)BrimeVexSettings.MeterSetting.Type].Value = newType;
                     newType.Functions.CurrentFunctionID = 7;
                 }
 
                 if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
                     newType = new LVMeterEmsType(Resources.Translation.Strings.LKEY_81, (int)LVEmsGlobal.MeterType.SPEED, new LVMeterSpeedFunction());
-                    settings[meterBlockStarts[16] + 2].Value = newType;
+                    settings[meterBlockStarts[16] + (int)BrimeVexSettings.MeterSetting.Type].Value = newType;
                     newType.Functions.CurrentFunctionID = 8;
                 }
             }
@@ -177,12 +177,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 if (types[6] == (int)LVEmsGlobal.AITypeEnum.torqueCCWSensorAI) // CH7 AI is connected to a torque sensor PCS or PCM.
                 {
-                    ((LVMeterEmsType)settings[meterBlockStarts[15] + 2].Value).Functions.CurrentFunctionID = 7;
+                    ((LVMeterEmsType)settings[meterBlockStarts[15] + (int)BrimeVexSettings.MeterSetting.Type].Value).Functions.CurrentFunctionID = 7;
                 }
 
                 if (types[7] == (int)LVEmsGlobal.AITypeEnum.rotatingSpeedAI) // CH8 AI is connected to a rotating speed.
                 {
-                    ((LVMeterEmsType)settings[meterBlockStarts[16] + 2].Value).Functions.CurrentFunctionID = 8;
+                    ((LVMeterEmsType)settings[meterBlockStarts[16] + (int)BrimeVexSettings.MeterSetting.Type].Value).Functions.CurrentFunctionID = 8;
                 }
 
                 // The flag covers only the first AI report after SetMeteringLoading. Later reports
@@ -413,10 +413,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
             int m;
             LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
-            m = 6 + (index * 5);
+            m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
 
             // Update the type.
-            index = m + 2;
+            index = m + (int)BrimeVexSettings.MeterSetting.Type;
             LVMeterEmsType type = ((LVMeterEmsType)activeSettings[index].Value);
 
             LVFunction function = ((LVMeterEmsType)activeSettings[index].Value).GetCurrentFunction();
@@ -460,10 +460,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 }
             }
 
-            index = m + 3;
+            index = m + (int)BrimeVexSettings.MeterSetting.On;
             onCheckBox.Checked = (bool)activeSettings[index].Value;
 
-            index = m + 4;
+            index = m + (int)BrimeVexSettings.MeterSetting.Center_0;
             centerCheckBox.Checked = (bool)activeSettings[index].Value;
         }
 
@@ -483,10 +483,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             index = (int)meterComboBox.SelectedItem;
 
-            m = 6 + (index * 5);
+            m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
             // Recorded before the range check, so it tracks the saved type even when nothing is
             // selected.
-            lastMeterType = ((LVMeterEmsType)activeSettings[m + 2].Value).MeterTypeID;
+            lastMeterType = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).MeterTypeID;
 
             if (typeListBox.SelectedIndex < 0 || typeListBox.SelectedIndex >= typeListBox.Items.Count)
             {
@@ -506,10 +506,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
             BuildFunctions(type.MeterTypeID);
 
             // Check if something changed
-            if (type.MeterTypeID != ((LVMeterEmsType)activeSettings[m + 2].Value).MeterTypeID)
+            if (type.MeterTypeID != ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).MeterTypeID)
             {
                 // A new type starts on its first function.
-                activeSettings[m + 2].Value = type;
+                activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value = type;
                 if (functionListBox.Items.Count >= 0)
                 {
                     functionListBox.SelectedIndex = 0;
@@ -519,7 +519,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 // Need to update the functuionListBox selection index anyways
                 // because it is flattened when the tab change order (METERS - SCHEMATIC - METERS)
-                index = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().FunctionID;
+                index = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().FunctionID;
                 functionListBox.SelectedIndex = GetFunctionIndex(index);
             }
         }
@@ -536,9 +536,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
             LVMeterEmsType existingType = (LVMeterEmsType)typeListBox.SelectedItem;
             int index = (int)meterComboBox.SelectedItem;
-            int m = 6 + (index * 5);
+            int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
             // Recorded before the range check, for the same comparison in ApplyChanges.
-            lastFunction = ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID;
+            lastFunction = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).Functions.CurrentFunctionID;
 
             if (lb.SelectedIndex < 0 || lb.SelectedIndex >= lb.Items.Count)
             {
@@ -549,25 +549,25 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // The mode list must be rebuilt from the new function before a mode is selected below.
             BuildMode();
 
-            index = ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID;
-            savedTypeID = ((LVMeterEmsType)activeSettings[m + 2].Value).MeterTypeID;
+            index = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).Functions.CurrentFunctionID;
+            savedTypeID = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).MeterTypeID;
 
             // A new type or function goes back to the first mode and takes the panel kind
             // currently chosen on the radio buttons.
             if (existingType.MeterTypeID != savedTypeID || newFunction.FunctionID != index)
             {
-                ((LVMeterEmsType)activeSettings[m + 2].Value).Functions.CurrentFunctionID = newFunction.FunctionID;
+                ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).Functions.CurrentFunctionID = newFunction.FunctionID;
 
                 newFunction.Modes.CurrentType = (digitalRadioButton.Checked ? DeviceType.DigitalPanel : DeviceType.AnalogPanel);
                 labelTextBox.Text = newFunction.Label;
 
                 if (analogRadioButton.Checked)
                 {
-                    ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.AnalogPanel;
+                    ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.AnalogPanel;
                 }
                 else
                 {
-                    ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.DigitalPanel;
+                    ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Modes.CurrentType = DeviceType.DigitalPanel;
                 }
 
                 if (modeComboBox.Items.Count >= 0)
@@ -579,10 +579,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 // Same type or function. Lets update the mode and unit anyways because this
                 // part will be the same between in and out of the metering section. 
-                newFunction.Modes.CurrentType = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType;
-                labelTextBox.Text = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Label;
+                newFunction.Modes.CurrentType = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Modes.CurrentType;
+                labelTextBox.Text = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Label;
 
-                index = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().CurrentModeIndex;
+                index = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().CurrentModeIndex;
                 if (index >= 0 && index < this.modeComboBox.Items.Count)
                 {
                     modeComboBox.SelectedIndex = index;
@@ -599,10 +599,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             LVFunction function;
             int index = (int)meterComboBox.SelectedItem;
-            int m = 6 + (index * 5);
+            int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
             LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
-            function = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction();
+            function = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction();
 
             if (function == null)
             {
@@ -624,7 +624,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     scaleComboBox.SelectedIndex = 0;
                 }
 
-                index = m + 2;
+                index = m + (int)BrimeVexSettings.MeterSetting.Type;
                 ((LVMeterEmsType)activeSettings[index].Value).Functions.GetCurrentFunction().CurrentModeIndex = ((LVComboBox)sender).SelectedIndex;
             }
             else
@@ -632,7 +632,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 ((LVFunction)functionListBox.SelectedItem).CurrentModeIndex = ((LVComboBox)sender).SelectedIndex;
                 // The saved units index is used only if it fits the rebuilt scale list.
                 BuildScale();
-                index = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().CurrentUnitsIndex;
+                index = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().CurrentUnitsIndex;
 
                 if (index >= 0 && index < this.scaleComboBox.Items.Count)
                 {
@@ -648,10 +648,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             LVFunction function;
             int index = (int)meterComboBox.SelectedItem;
-            int m = 6 + (index * 5);
+            int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
             LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
-            function = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction();
+            function = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction();
 
             if (function == null)
             {
@@ -663,7 +663,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             if (((LVComboBox)sender).SelectedIndex != function.CurrentUnitsIndex)
             {
                 ((LVFunction)functionListBox.SelectedItem).CurrentUnitsIndex = ((LVComboBox)sender).SelectedIndex;
-                index = m + 2;
+                index = m + (int)BrimeVexSettings.MeterSetting.Type;
                 ((LVMeterEmsType)activeSettings[index].Value).Functions.GetCurrentFunction().CurrentUnitsIndex = ((LVComboBox)sender).SelectedIndex;
             }
         }
@@ -869,8 +869,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
-			int m = 6 + ((int)meterComboBox.SelectedItem * 5);
-            Point p = (Point)activeSettings[m + 1].Value;
+			int m = BrimeVexSettings.BASE_METER_M1_SETTING + ((int)meterComboBox.SelectedItem * 5);
+            Point p = (Point)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Position].Value;
 
             // The on-screen meter is found by the grid position stored at offset +1 of the block.
             Meter toDelete = (Meter)mf.MeteringGraphicPanel.TableLayout.GetControlFromPosition(p.X, p.Y);
@@ -893,7 +893,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 toDelete.Value = 0;
 			}
 
-            ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Label = labelTextBox.Text;
+            ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Label = labelTextBox.Text;
 
             // Settings are saved under the settings object's lock, the same lock used when the
             // form is shown.
@@ -920,12 +920,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Only the digital button has this handler. Since the two buttons share a group,
 			// unchecking digital also fires it, which covers the switch to analog.
 			int index = (int)meterComboBox.SelectedItem;
-			int m = 6 + (index * 5);
+			int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
             bool wasDigital = false;
             // The display kind is read from settings before the list item changes, to detect a
             // real switch.
-            LVFunction fnc = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction();
+            LVFunction fnc = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction();
             if (fnc.Modes.CurrentType == DeviceType.DigitalPanel)
             {
                 wasDigital = true;
@@ -955,7 +955,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			}
 			else
 			{
-				index = ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().CurrentUnitsIndex;
+				index = ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().CurrentUnitsIndex;
 
 				if (index >= 0 && index < this.scaleComboBox.Items.Count)
 				{
@@ -963,7 +963,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				}
 			}
 
-            ((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Modes.CurrentType = ((LVFunction)functionListBox.SelectedItem).Modes.CurrentType;
+            ((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Modes.CurrentType = ((LVFunction)functionListBox.SelectedItem).Modes.CurrentType;
 		}
 
 		/// <summary>
@@ -972,11 +972,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		private void OnOnCheckBoxCheckedChanged(object sender, System.EventArgs e)
 		{
 			int index = (int)meterComboBox.SelectedItem;
-			int m = 6 + (index * 5);
+			int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
 			// Stored at block offset +3 of the selected meter.
-			activeSettings[m + 3].Value = onCheckBox.Checked;
+			activeSettings[m + (int)BrimeVexSettings.MeterSetting.On].Value = onCheckBox.Checked;
 		}
 
 		/// <summary>
@@ -985,11 +985,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		private void OnCenterCheckBoxCheckedChanged(object sender, System.EventArgs e)
 		{
 			int index = (int)meterComboBox.SelectedItem;
-			int m = 6 + (index * 5);
+			int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
 			// Stored at block offset +4 of the selected meter.
-			activeSettings[m + 4].Value = centerCheckBox.Checked;
+			activeSettings[m + (int)BrimeVexSettings.MeterSetting.Center_0].Value = centerCheckBox.Checked;
 		}
 
 		/// <summary>
@@ -998,10 +998,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		private void OnLabelTextChanged(object sender, System.EventArgs e)
 		{
 			int index = (int)meterComboBox.SelectedItem;
-			int m = 6 + (index * 5);
+			int m = BrimeVexSettings.BASE_METER_M1_SETTING + (index * 5);
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
-			((LVMeterEmsType)activeSettings[m + 2].Value).GetCurrentFunction().Label = labelTextBox.Text;
+			((LVMeterEmsType)activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type].Value).GetCurrentFunction().Label = labelTextBox.Text;
 		}
 
 		/// <summary>
@@ -1090,8 +1090,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					}
 					for (int i = 0; i < 18; i++)
 					{
-						m = 6 + (i * 5);
-                        oldMeterSetting = activeSettings[m + 2];
+						m = BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5);
+                        oldMeterSetting = activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type];
 						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.VOLTAGE)
 						{
 							// update the meter settings
@@ -1118,8 +1118,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					}
 					for (int i = 0; i < 18; i++)
 					{
-						m = 6 + (i * 5);
-                        oldMeterSetting = activeSettings[m + 2];
+						m = BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5);
+                        oldMeterSetting = activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type];
 						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.CURRENT)
 						{
 							// update the meter settings
@@ -1143,8 +1143,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					}
 					for (int i = 0; i < 18; i++)
 					{
-						m = 6 + (i * 5);
-                        oldMeterSetting = activeSettings[m + 2];
+						m = BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5);
+                        oldMeterSetting = activeSettings[m + (int)BrimeVexSettings.MeterSetting.Type];
 						if (((LVMeterEmsType)oldMeterSetting.Value).MeterTypeID == (int)LVEmsGlobal.MeterType.POWERFACTOR)
 						{
 							// update the meter settings
@@ -1222,8 +1222,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 for (int j = 0; j < 18; j++)
                 {
-                    m = 6 + (j * 5);
-                    oldMT = activeModule.Settings[m + 2];
+                    m = BrimeVexSettings.BASE_METER_M1_SETTING + (j * 5);
+                    oldMT = activeModule.Settings[m + (int)BrimeVexSettings.MeterSetting.Type];
 
                     // A meter is tied to AI i only if both its type ID and its function text
                     // match. This text comparison needs GetAIFunctionName and the stored function
@@ -1260,7 +1260,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             {
                 for (int j = 0; j < meterOffsetIndex[i].Count; j++)
                 {
-                    oldMT = activeModule.Settings[(int)meterOffsetIndex[i][j] + 2];
+                    oldMT = activeModule.Settings[(int)meterOffsetIndex[i][j] + (int)BrimeVexSettings.MeterSetting.Type];
 
                     int functionID = 0;
                     while (true)
@@ -1300,8 +1300,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				// This second pass covers every meter whose type ID matches a rebuilt type, not
 				// only the AI-linked ones, so they also hold the AI functions the rebuilt type now
 				// carries.
-				int j = 6 + (i * 5);
-				oldMT = activeModule.Settings[j + 2];
+				int j = BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5);
+				oldMT = activeModule.Settings[j + (int)BrimeVexSettings.MeterSetting.Type];
 
                 for (int k = 0; k < 9; k++)
 				{
@@ -1549,7 +1549,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // Replace existing torque meters if any with alternative torque meter.
                 for (int i = 0; i < 18; i++)
                 {
-                    int index = (6 + (i * 5)) + 2;
+                    int index = (BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5)) + (int)BrimeVexSettings.MeterSetting.Type;
                     LVSetting setting = activeModule.Settings[index];
                     LVMeterEmsType type = newMeterTorque.Clone();
 
@@ -1595,7 +1595,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Replace existing power meters if any with alternative power meter.
 			for (int i = 0; i < 18; i++)
 			{
-				index = (6 + (i * 5)) + 2;
+				index = (BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5)) + (int)BrimeVexSettings.MeterSetting.Type;
 				existingSetting = activeModule.Settings[index];
 
 				if (((LVMeterEmsType)existingSetting.Value).MeterTypeID == newMeterPm.MeterTypeID)
@@ -1663,7 +1663,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // Replace existing efficiency meters if any with alternative efficiency meter.
             for (int i = 0; i < 18; i++)
             {
-                index = (6 + (i * 5)) + 2;
+                index = (BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5)) + (int)BrimeVexSettings.MeterSetting.Type;
                 existingSetting = activeModule.Settings[index];
 
                 // Efficiency meters keep their function, mode, units and label, but receive a fresh
