@@ -793,11 +793,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			for (int i = 0; i < 18; i++)
 			{
-				// j is the meter's base id (its name setting), and j + 1 is its Position.
-				int j = 6 + 5 * i;
-				if (position == (Point)mSettings[j + 1].Value)
+				// A meter's base id is also the id of its name setting.
+				int baseId = BASE_METER_M1_SETTING + 5 * i;
+				if (position == (Point)mSettings[baseId + (int)MeterSetting.Position].Value)
 				{
-					index = j;
+					index = baseId;
 					break;
 				}
 			}
@@ -815,10 +815,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// writing it back with SetValue runs the normal setting update.
 			for (int i = 0; i < 18; i++)
 			{
-				settingId = 6 + 5 * i;
-				type = (LVMeterEmsType)mSettings[settingId + 2].Value;
+				settingId = BASE_METER_M1_SETTING + 5 * i;
+				type = (LVMeterEmsType)mSettings[settingId + (int)MeterSetting.Type].Value;
 				type.Functions.Translate();
-				mSettings[settingId + 2].SetValue(type);
+				mSettings[settingId + (int)MeterSetting.Type].SetValue(type);
 			}
 		}
 	}
