@@ -659,7 +659,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			IEmsDaiController daiController = factory.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index) as IEmsDaiController;
 			// Starts empty, so switching a meter off sends it an empty input list.
 			ArrayList inputs= new ArrayList();
-			LVMeterType function;
+			LVMeterType meterType;
 
 			try
 			{
@@ -699,8 +699,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 								break;
 							}
 
-							function = (LVMeterType)settings[typeId].Value;
-							inputs = function.GetRequiredInputs();
+							meterType = (LVMeterType)settings[typeId].Value;
+							inputs = meterType.GetRequiredInputs();
 							daiController.SetMeteringInputs(meterIndex, inputs);
 						}
 						else
