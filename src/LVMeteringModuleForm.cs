@@ -170,7 +170,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             int[] meterBaseIds = new int[18];
             for (int i = 0; i < 18; i++)
             {
-                meterBaseIds[i] = 6 + i*5;
+                meterBaseIds[i] = BrimeVexSettings.BASE_METER_M1_SETTING + i*5;
             }
 
             LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
@@ -181,7 +181,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // Meter names do not map to blocks in order. M4 reads block 12, M6 block 15, M10 block
             // 13, and so on. Keep this mapping identical to the one in GetTableSetting, or the
             // values and settings of a meter will no longer pair up.
-            LVMeterType meterType = (LVMeterType)settings[meterBaseIds[0] + 2].Value;
+            LVMeterType meterType = (LVMeterType)settings[meterBaseIds[0] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             Meter meter = GetMeterFromName("M1");
             String formatString1 = meter.Precision;
 
@@ -190,87 +190,87 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // AddRecord. The recorded number is therefore rounded to the displayed precision.
             AddRecord(ref data, "M1 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
 
-            meterType = (LVMeterType)settings[meterBaseIds[1] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[1] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M2");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M2 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[2] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[2] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M3");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M3 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[12] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[12] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M4");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M4 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[3] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[3] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M5");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M5 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[15] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[15] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M6");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M6 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[4] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[4] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M7");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M7 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[5] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[5] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M8");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M8 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[6] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[6] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M9");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M9 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[13] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[13] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M10");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M10 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[7] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[7] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M11");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M11 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[16] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[16] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M12");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M12 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[8] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[8] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M13");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M13 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[9] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[9] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M14");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M14 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[10] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[10] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M15");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M15 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[14] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[14] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M16");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M16 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[11] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[11] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M17");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M17 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
             
-            meterType = (LVMeterType)settings[meterBaseIds[17] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[17] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M18");
             formatString1 = meter.Precision;
             AddRecord(ref data, "M18 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
@@ -293,7 +293,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             int[] meterBaseIds = new int[18];
             for (int i = 0; i < 18; i++)
             {
-                meterBaseIds[i] = 6 + i * 5;
+                meterBaseIds[i] = BrimeVexSettings.BASE_METER_M1_SETTING + i * 5;
             }
 
             // The instrument identifier is the runtime type name of the application object.
@@ -305,112 +305,112 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVMeterType meterType;
 
 
-            meterType = (LVMeterType)settings[meterBaseIds[0] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[0] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M1 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[0] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[0] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[1] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[1] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M2 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[1] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[1] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[2] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[2] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M3 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[2] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[2] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[12] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[12] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M4 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[12] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[12] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[3] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[3] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M5 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[3] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[3] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[15] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[15] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M6 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[15] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[15] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[4] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[4] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M7 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[4] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[4] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[5] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[5] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M8 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[5] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[5] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[6] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[6] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M9 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[6] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[6] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
             
-            meterType = (LVMeterType)settings[meterBaseIds[13] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[13] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M10 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[13] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[13] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[7] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[7] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M11 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[7] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[7] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[16] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[16] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M12 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[16] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[16] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[8] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[8] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M13 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[8] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[8] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[9] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[9] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M14 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[9] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[9] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[10] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[10] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M15 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[10] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[10] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[14] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[14] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M16 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[14] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[14] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[11] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[11] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M17 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[11] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[11] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
 
-            meterType = (LVMeterType)settings[meterBaseIds[17] + 2].Value;
+            meterType = (LVMeterType)settings[meterBaseIds[17] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             rsetting = new LVRecordSetting(instrument, "M18 " + meterType.GetCurrentFunction().Label,
                 meterType.GetCurrentFunction().Modes.CurrentMode, meterType.GetCurrentFunction().Modes.CurrentUnits.CurrentSingleUnit,
-                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[17] + 3].Value));
+                "", meterType.GetCurrentFunction().Name, (bool)(settings[meterBaseIds[17] + (int)BrimeVexSettings.MeterSetting.On].Value));
             setting.Add(rsetting);
         }
 
