@@ -183,97 +183,97 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // values and settings of a meter will no longer pair up.
             LVMeterType meterType = (LVMeterType)settings[meterBaseIds[0] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             Meter meter = GetMeterFromName("M1");
-            String formatString1 = meter.Precision;
+            String formatString = meter.Precision;
 
 
             // The value is formatted with the meter's precision and then parsed back to a float in
             // AddRecord. The recorded number is therefore rounded to the displayed precision.
-            AddRecord(ref data, "M1 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            AddRecord(ref data, "M1 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
 
             meterType = (LVMeterType)settings[meterBaseIds[1] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M2");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M2 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M2 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[2] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M3");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M3 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M3 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[12] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M4");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M4 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M4 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[3] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M5");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M5 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M5 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[15] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M6");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M6 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M6 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[4] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M7");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M7 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M7 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[5] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M8");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M8 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M8 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[6] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M9");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M9 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M9 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[13] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M10");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M10 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M10 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[7] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M11");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M11 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M11 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[16] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M12");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M12 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M12 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[8] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M13");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M13 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M13 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[9] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M14");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M14 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M14 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[10] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M15");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M15 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M15 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[14] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M16");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M16 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M16 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[11] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M17");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M17 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M17 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
             
             meterType = (LVMeterType)settings[meterBaseIds[17] + (int)BrimeVexSettings.MeterSetting.Type].Value;
             meter = GetMeterFromName("M18");
-            formatString1 = meter.Precision;
-            AddRecord(ref data, "M18 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString1));
+            formatString = meter.Precision;
+            AddRecord(ref data, "M18 " + meterType.GetCurrentFunction().Label, meter.Value.ToString(formatString));
         }
 
         /// <summary>
