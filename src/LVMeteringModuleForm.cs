@@ -1525,10 +1525,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     pt.Y = this.meteringGraphicPanel.TableLayout.GetRow(m);
 
                     LVMeterType meterType;
-                    int pos = this.meteringGraphicPanel.SettingIndexFromPos(pt);
+                    int baseId = this.meteringGraphicPanel.SettingIndexFromPos(pt);
                     // SettingIndexFromPos gives the start of the block, and +2 is the meter type,
                     // as in GetTableData. Only meter type 10 with function 7 is synchronised.
-                    meterType = (LVMeterType)module.Settings[pos + 2].Value;
+                    meterType = (LVMeterType)module.Settings[baseId + 2].Value;
                     if (meterType.MeterTypeID == 10
                         && meterType.Functions.CurrentFunctionID == 7)
                     {
