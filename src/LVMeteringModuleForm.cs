@@ -1528,8 +1528,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     int baseId = this.meteringGraphicPanel.SettingIndexFromPos(pt);
                     // SettingIndexFromPos gives the start of the block, and +2 is the meter type,
                     // as in GetTableData. Only meter type 10 with function 7 is synchronised.
-                    meterType = (LVMeterType)module.Settings[baseId + 2].Value;
-                    if (meterType.MeterTypeID == 10
+                    meterType = (LVMeterType)module.Settings[baseId + (int)BrimeVexSettings.MeterSetting.Type].Value;
+                    if (meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.TORQUE
                         && meterType.Functions.CurrentFunctionID == 7)
                     {
                         this.meteringGraphicPanel.SynchronizeTAndPmModes(meterType, m);
