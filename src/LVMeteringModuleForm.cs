@@ -437,7 +437,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
             LVModule module = BrimeVex.GetApp().Module;
             LVMeteringSettings settings = module.Settings as LVMeteringSettings;
-            LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)(settings as LVCommonSettings)[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
+            LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)settings[LVMeteringSettings.Setting.SamplingWindow].Value;
             float fundamentalFreq = (float)module.Settings[(int)LVMeteringSettings.Setting.FundamentalFreq].Value;
 
             RaltaLia.AcqInterfaces.IFactory factory = module.AcqFactory as RaltaLia.AcqInterfaces.IFactory;
@@ -1411,7 +1411,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVSetting s = settings[LVMeteringSettings.Setting.NbVisibleRow];
             s.SettingChanged += new EventHandler(this.OnSettingsChanged);
 
-            s = (settings as LVCommonSettings)[(int)LVMeteringSettings.Setting.NbVisibleColumn];
+            s = settings[LVMeteringSettings.Setting.NbVisibleColumn];
             s.SettingChanged += new EventHandler(this.OnSettingsChanged);
 
             InitMeterSettingsForm();
@@ -1920,7 +1920,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 case (int)LVMeteringSettings.Setting.NbVisibleRow:
                 case (int)LVMeteringSettings.Setting.NbVisibleColumn:
                     SetGridSize((int)settings[LVMeteringSettings.Setting.NbVisibleRow].Value,
-                        (int)(settings as LVCommonSettings)[(int)LVMeteringSettings.Setting.NbVisibleColumn].Value);
+                        (int)settings[LVMeteringSettings.Setting.NbVisibleColumn].Value);
                     break;
 
 
