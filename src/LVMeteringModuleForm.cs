@@ -789,7 +789,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 }
                 // The settings form is not in the components container, so it is disposed here.
                 if (this.meterSettingsForm != null)
-                    ((Component)meterSettingsForm).Dispose();
+                    meterSettingsForm.Dispose();
                 // Nor is the refresh timer: disposing it stops the ticks of continuous refresh.
                 this.timer.Dispose();
             }
