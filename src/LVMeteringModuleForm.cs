@@ -1971,9 +1971,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
         private void LVMeteringModuleForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             // On closing, activation and focus are handed back to the host window.
-            IntPtr parent = ((LVApp)BrimeVex.GetApp()).GetWndParent();
+            IntPtr parent = BrimeVex.GetApp().GetWndParent();
             Win32.SetActiveWindow(parent.ToInt32());
-            Win32.SetFocus(((LVApp)BrimeVex.GetApp()).GetWndParent().ToInt32());
+            Win32.SetFocus(BrimeVex.GetApp().GetWndParent().ToInt32());
         }
 
         #endregion
