@@ -1885,21 +1885,21 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// Parses the formatted text with the current culture. Text that cannot be parsed is
         /// recorded as 0.
         /// </summary>
-        private void AddRecord(ref System.Collections.ArrayList data, string text, string obj)
+        private void AddRecord(ref System.Collections.ArrayList data, string text, string formattedValue)
         {
             string instrument = BrimeVex.GetApp().GetType().Name;
             LVRecordData record = new LVRecordData();
 
-            float d;
+            float value;
             try
             {
-                d = Convert.ToSingle(obj);
+                value = Convert.ToSingle(formattedValue);
             }
             catch
             {
-                d = 0;
+                value = 0;
             }
-            record = new LVRecordData(instrument, text, d);
+            record = new LVRecordData(instrument, text, value);
             data.Add(record);
         }
         /// <summary>
