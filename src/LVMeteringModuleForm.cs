@@ -1248,9 +1248,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
                         // Under Mono the print and preview dialogs leave their own controller on the
                         // shared document, so each job starts again from the standard one.
                         printDocument.PrintController = new StandardPrintController();
-                        PrintDialog d = new PrintDialog();
-                        d.Document = printDocument;
-                        if (d.ShowDialog() == DialogResult.OK)
+                        PrintDialog printDialog = new PrintDialog();
+                        printDialog.Document = printDocument;
+                        if (printDialog.ShowDialog() == DialogResult.OK)
                         {
                             printDocument.Print();
                         }
