@@ -85,7 +85,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		{
 			int i = 0;
 			int index = 0;
-			int meterId = 0;
+			int settingId = 0;
 			Point location;
 			Meter meter;
 			// Builds every meter from the module settings: name, position, type, active flag and
@@ -98,7 +98,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVMeterType meterType;
 			LVFunction meterFunction;
 			IFactory fac = module.AcqFactory;
-			IEmsDaiController iemsdac = (IEmsDaiController)fac.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
+			IEmsDaiController controller = (IEmsDaiController)fac.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
 			this.TableLayout.SuspendLayout();
 			for (i = 0; i < (NbRow * NbColumn); i++)
 			{				
@@ -107,23 +107,23 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				index = 6 + (i * 5); 
 
 				//-- Position
-				meterId = index + 1;
+				settingId = index + 1;
 				// The grid cell is taken from the stored position, not from i. After a drag and
 				// drop, block i can sit in any cell.
-				location = (Point)settings[meterId].Value;
+				location = (Point)settings[settingId].Value;
 				meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
 				meter.IsMeteringEms = true;
 				
 				//-- MeterName
-				meterId = index;
+				settingId = index;
 				// The name setting holds an LVEmsGlobal.MeterName value. Its integer is reused as
 				// a block number by EnableMeter below.
-				int modeIndex = (int)settings[meterId].Value;
-				meter.MeterName = ((LVEmsGlobal.MeterName)settings[meterId].Value).ToString();
+				int meterNumber = (int)settings[settingId].Value;
+				meter.MeterName = ((LVEmsGlobal.MeterName)settings[settingId].Value).ToString();
 
 				//-- MeterType
-				meterId = index + 2;
-				meterType = (LVMeterType)settings[meterId].Value;
+				settingId = index + 2;
+				meterType = (LVMeterType)settings[settingId].Value;
 				meter.MeterFunction = meterType.GetCurrentFunction().Name;		
 				meter.Description = meterType.GetCurrentFunction().Label;
 				meter.DisplayType = meterType.GetCurrentFunction().Modes.CurrentType;
@@ -138,25 +138,25 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					// A function with no mode disables the meter and clears its active setting.
 					// This must happen before the active flag is read below, so such a meter
 					// always ends up inactive.
-					EnableMeter(modeIndex, false);
+					EnableMeter(meterNumber, false);
 					settings[index+3].Value = false;
 				}
 				else
 				{
-					EnableMeter(modeIndex, true);
+					EnableMeter(meterNumber, true);
 				}
 
 				//-- MeterActive
-				meterId = index + 3;
+				settingId = index + 3;
 				// Reads the active flag after the mode check, so it sees the false written just
 				// above.
-				meter.Active = (bool)settings[meterId].Value;
+				meter.Active = (bool)settings[settingId].Value;
 
 				//-- MeterRange
-				meterId = index + 4;
+				settingId = index + 4;
 				// The range setting is stored as a bool: true is Bipolar, false is Unipolar.
 				// OnMeterSettingChanged writes it the same way.
-				if ((bool)settings[meterId].Value)
+				if ((bool)settings[settingId].Value)
 				{
 					meter.AnalogRange = Meter.Range.Bipolar;
 				}
@@ -171,8 +171,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				// loop counter as the metering slot.
 				if (meter.Active)
 				{				
-					ArrayList cc = meterType.GetRequiredInputs();
-					iemsdac.SetMeteringInputs(i, cc);
+					ArrayList requiredInputs = meterType.GetRequiredInputs();
+					controller.SetMeteringInputs(i, requiredInputs);
 				}
 				this.TableLayout.ResumeLayout();
 			}
@@ -182,17 +182,17 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			// Setting 4 is the sampling window choice, mapped to cycle counts: 0 gives 16, 1 gives
 			// 8, 2 gives 2. Any other value leaves the controller's count as it is.
-			int tr = (int)BrimeVex.GetApp().Module.Settings[4].Value;
-			switch (tr)
+			int samplingWindow = (int)BrimeVex.GetApp().Module.Settings[4].Value;
+			switch (samplingWindow)
 			{
 				case 2:
-					iemsdac.SetNbCycles(2);
+					controller.SetNbCycles(2);
 					break;
 				case 1:
-					iemsdac.SetNbCycles(8);
+					controller.SetNbCycles(8);
 					break;
 				case 0:
-					iemsdac.SetNbCycles(16);
+					controller.SetNbCycles(16);
 					break;
 			}
 		}
@@ -202,20 +202,20 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		public void UpdateData(LVAcqData inputData)
 		{
 			int i, index;
-			int meterId = 0;
+			int settingId = 0;
 			BrimeVexModule module = (BrimeVexModule)BrimeVex.GetApp().Module;
 			BrimeVexSettings settings = (BrimeVexSettings)module.Settings;
 			IFactory fac = module.AcqFactory;
-			IEmsDaiController iemsdac = (IEmsDaiController)fac.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
+			IEmsDaiController controller = (IEmsDaiController)fac.GetMultiInstanceOf(typeof(IEmsDaiController), module9063Index);
 			double value;
-			int outputData;
+			int meterIndex;
 			Point location;
 			Meter meter;
 			LVMeterEmsType meterType;
 			bool clipping;
 			ArrayList required;
 			int j;
-			int windo = (int)settings[4].Value;
+			int samplingWindow = (int)settings[4].Value;
 			long curTime;
 			bool refresh = false;
 
@@ -237,28 +237,28 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				lastDisplayTime = curTime;
 			}
 
-			((MeteringData)inputData).SamplingWindow = windo;
-			((MeteringData)inputData).NbrPoints = iemsdac.GetNbSamplePerInput();
+			((MeteringData)inputData).SamplingWindow = samplingWindow;
+			((MeteringData)inputData).NbrPoints = controller.GetNbSamplePerInput();
 		
 			this.TableLayout.SuspendLayout();
 
-			// outputData is the block number (base 6 + 5 × outputData). It is also the slot index
+			// meterIndex is the block number (base 6 + 5 × meterIndex). It is also the slot index
 			// passed to CalculateCurrentFunction.
-			for (outputData = 0; outputData < (this.NbRow * this.NbColumn); outputData++)
+			for (meterIndex = 0; meterIndex < (this.NbRow * this.NbColumn); meterIndex++)
 			{
-				index = 6 + (outputData * 5);			
-				meterId = index + 3;
+				index = 6 + (meterIndex * 5);			
+				settingId = index + 3;
 
 				// Setting +3 is the active flag. Inactive meters keep their last displayed value.
-				if ((bool)settings[meterId].Value)
+				if ((bool)settings[settingId].Value)
 				{
 					//-- MeterName
-					meterId = index;
-					int modeIndex = (int)settings[meterId].Value;
+					settingId = index;
+					int meterNumber = (int)settings[settingId].Value;
 									
 					//-- MeterType
-					meterId = index + 2;
-					meterType = (LVMeterEmsType)settings[meterId].Value;
+					settingId = index + 2;
+					meterType = (LVMeterEmsType)settings[settingId].Value;
 
 					// Type 3, function 16 reads 0 unless analog input 6 is a current input and
 					// input 7 is a voltage input. This is the same pairing that ActivatePm checks.
@@ -272,7 +272,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					}
 					else
 					{
-						value = meterType.CalculateCurrentFunction(outputData, inputData);
+						value = meterType.CalculateCurrentFunction(meterIndex, inputData);
 					}
 
 					// Clamped to ±9999 so the value fits the meter display. For example, 12345
@@ -283,8 +283,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						value = -9999;
 
 					//-- Position
-					meterId = index + 1;
-					location = (Point)settings[meterId].Value;
+					settingId = index + 1;
+					location = (Point)settings[settingId].Value;
 									
 					meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
 
@@ -305,7 +305,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					required = meterType.GetRequiredInputs();
 					for (j = 0; j < required.Count; j++)
 					{
-						if (iemsdac.Clipping((int)required[j]))
+						if (controller.Clipping((int)required[j]))
 							clipping = true;
 					}
 					meter.Clipping = clipping;
@@ -587,13 +587,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			}
 
 			Point tmp = (Point)settings[index[id1] + 1].Value;
-			Point t = new Point(tmp.X,((Point)settings[index[id1] + 1].Value).Y);
+			Point firstPosition = new Point(tmp.X,((Point)settings[index[id1] + 1].Value).Y);
 			Point tmp2 = (Point)settings[index[id2] + 1].Value;
-			Point p = new Point(tmp2.X,((Point)settings[index[id2] + 1].Value).Y);
+			Point secondPosition = new Point(tmp2.X,((Point)settings[index[id2] + 1].Value).Y);
 
 			// Written after both old values are read, so neither position is lost.
-			settings[index[id1] + 1].Value = p;
-			settings[index[id2] + 1].Value = t;
+			settings[index[id1] + 1].Value = secondPosition;
+			settings[index[id2] + 1].Value = firstPosition;
 
 
 		}
@@ -692,7 +692,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
 			Point position = new Point();
 			BrimeVex app = (BrimeVex)LVApp.GetApp(typeof(BrimeVex));
-			int index, modeIndex;
+			int index, meterNumber;
 			LVMeterType meterType;
 			position.X = this.TableLayout.GetColumn(meter);
 			position.Y = this.TableLayout.GetRow(meter);
@@ -700,7 +700,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			meterType = (LVMeterType)settings[index + 2].Value;
 			// The integer of the name enum. MeteringData.SetTimeReset takes it as the meter
 			// number.
-			modeIndex = (int)settings[index].Value;
+			meterNumber = (int)settings[index].Value;
 
 			// A meter with no stored type is left untouched.
 			if (meterType == null)
@@ -724,7 +724,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						(meterType.MeterTypeID == 9))
 					{
 						((Meter)sender).Value = 0;
-						MeteringData.SetTimeReset(modeIndex, true);
+						MeteringData.SetTimeReset(meterNumber, true);
 					}
 					break;
 				case ButtonTypeEnum.MODE:
@@ -733,7 +733,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						//-- For t and cos in time, reset if the mode changed
 						((Meter)sender).Value = 0;
-						MeteringData.SetTimeReset(modeIndex, true);
+						MeteringData.SetTimeReset(meterNumber, true);
 					}
 					else if (meterType.MeterTypeID == 10)
 					{
@@ -837,12 +837,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
 
 			//-- Desactived T or pm
-			bool flip = false;
+			bool enable = false;
 
 			if ((aiTypes[6] == LVEmsGlobal.AITypeEnum.CURRENT || aiTypes[6] == LVEmsGlobal.AITypeEnum.CURRENT10) &&
 				(aiTypes[7] == LVEmsGlobal.AITypeEnum.VOLTAGE || aiTypes[7] == LVEmsGlobal.AITypeEnum.VOLTAGE10))
 			{
-				flip = true;
+				enable = true;
 			}
 
 			for (int j = 0; j < this.NbRow; j++)
@@ -883,7 +883,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					{
 						// Every T&Pm meter takes the same enable state. Other meters are not
 						// touched.
-						meter.EnableMeter(flip);
+						meter.EnableMeter(enable);
 						meter.EnableMode(false);
 					}
 				}
@@ -1071,10 +1071,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						// meterPositions[row][col] with i.
 						if (tag == name)
 						{
-							int position = index[i] + 1;
+							int positionSettingId = index[i] + 1;
 							// The Point is stored as (column, row), the order that
 							// GetControlFromPosition takes.
-							settings[position].Value = new Point(col, row);
+							settings[positionSettingId].Value = new Point(col, row);
 						}
 					}
 				}
@@ -1208,9 +1208,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// <param name="e">Data of the event.</param>
 		private void meter_DragOver(object sender, DragEventArgs e)
 		{
-			Meter target = (Meter)e.Data.GetData(typeof(Meter));
+			Meter draggedMeter = (Meter)e.Data.GetData(typeof(Meter));
 			// Dropping a meter on itself is refused by comparing names.
-			if (((Control)sender).Name == target.Name)
+			if (((Control)sender).Name == draggedMeter.Name)
 			{
 				e.Effect = DragDropEffects.None;
 			}
@@ -1236,10 +1236,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// <param name="e">Data of the event.</param>
 		private void meter_DragDrop(object sender, DragEventArgs e)
 		{
-			Meter targetControl = (Meter)e.Data.GetData(typeof(Meter));
+			Meter draggedMeter = (Meter)e.Data.GetData(typeof(Meter));
 			// The dragged meter goes to the target's cell and the target goes to the dragged
 			// meter's cell.
-			this.SwitchMeters(targetControl, (Control)sender);
+			this.SwitchMeters(draggedMeter, (Control)sender);
 		}
 
 		/// <summary>
@@ -1311,7 +1311,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				SelectedMeterPosition.X, SelectedMeterPosition.Y);
 
 			LVMeterType meterType;
-			Point tmp = new Point();
+			Point position = new Point();
 				
             // When a double mode switch is active, the chosen index goes to the first slot of that
             // switch. Otherwise it replaces the current mode.
@@ -1326,9 +1326,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             }
 			// The block is found from the meter's cell, and the new modes are stored with its
 			// type.
-			tmp.X = TableLayout.GetColumn(meter);
-			tmp.Y = TableLayout.GetRow(meter);
-			indexSetting = SettingIndexFromPos(tmp);
+			position.X = TableLayout.GetColumn(meter);
+			position.Y = TableLayout.GetRow(meter);
+			indexSetting = SettingIndexFromPos(position);
 			meterType = (LVMeterType)settings[indexSetting + 2].Value;
 			meterType.GetCurrentFunction().Modes = meter.Modes;
 			settings[indexSetting + 2].Value = meterType;
@@ -1345,8 +1345,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// Disable or enable a meter.
 		/// </summary>
 		/// <param name="meterID">meter id</param>
-		/// <param name="enbale">enable or not</param>
-		private void EnableMeter(int meterID, bool enbale)
+		/// <param name="enable">enable or not</param>
+		private void EnableMeter(int meterID, bool enable)
 		{
 			LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
 			// meterID is the block number. For example, meterID 3 gives block 21 and position
@@ -1355,7 +1355,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			Point location = (Point)settings[index + 1].Value;
 
 			Meter meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
-			meter.EnableMeter(enbale);
+			meter.EnableMeter(enable);
 		}
 		#endregion --- Local Method ---
 
