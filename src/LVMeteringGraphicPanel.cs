@@ -133,7 +133,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				meterFunction = meterType.GetCurrentFunction();
 				// The type is compared by its full name string. Renaming or moving MeterModeNone
 				// would stop this branch from ever matching.
-				if (((object)meterFunction.Modes).GetType() == (System.Type)System.Type.GetType("RaltaLia.GarmeTec.BrimeVex.MeterModeNone"))
+				if (meterFunction.Modes.GetType() == System.Type.GetType("RaltaLia.GarmeTec.BrimeVex.MeterModeNone"))
 				{
 					// A function with no mode disables the meter and clears its active setting.
 					// This must happen before the active flag is read below, so such a meter
@@ -723,7 +723,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					if ((meterType.MeterTypeID == 8) ||
 						(meterType.MeterTypeID == 9))
 					{
-						((Meter)sender).Value = 0;
+						meter.Value = 0;
 						MeteringData.SetTimeReset(meterNumber, true);
 					}
 					break;
@@ -732,7 +732,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						(meterType.MeterTypeID == 9))
 					{
 						//-- For t and cos in time, reset if the mode changed
-						((Meter)sender).Value = 0;
+						meter.Value = 0;
 						MeteringData.SetTimeReset(meterNumber, true);
 					}
 					else if (meterType.MeterTypeID == 10)
