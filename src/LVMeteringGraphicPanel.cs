@@ -742,7 +742,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						{
 							string msg = Resources.Translation.Strings.MsgTorqueCompensatedText1;
 							msg += Resources.Translation.Strings.MsgTorqueCompensatedText2;
-							DialogResult dr = MessageBox.Show(msg,
+							MessageBox.Show(msg,
 								Resources.Translation.Strings.MsgTorqueCompensatedTitle);
 						}
 					}
@@ -753,7 +753,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						//-- For the T and Pm
 						string msg = Resources.Translation.Strings.MsgTorqueCompensatedText1;
 						msg += Resources.Translation.Strings.MsgTorqueCompensatedText2;
-						DialogResult dr = MessageBox.Show(msg,
+						MessageBox.Show(msg,
 							Resources.Translation.Strings.MsgTorqueCompensatedTitle);
 					}
 					break;
