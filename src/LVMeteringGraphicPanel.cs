@@ -182,7 +182,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			// Setting 4 is the sampling window choice, mapped to cycle counts: 0 gives 16, 1 gives
 			// 8, 2 gives 2. Any other value leaves the controller's count as it is.
-			int samplingWindow = (int)BrimeVex.GetApp().Module.Settings[4].Value;
+			int samplingWindow = (int)BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
 			switch (samplingWindow)
 			{
 				case 2:
@@ -215,7 +215,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			bool clipping;
 			ArrayList required;
 			int j;
-			int samplingWindow = (int)settings[4].Value;
+			int samplingWindow = (int)settings[LVMeteringSettings.Setting.SamplingWindow].Value;
 			long curTime;
 			bool refresh = false;
 
@@ -793,7 +793,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			
 			// In continuous refresh, the next acquisition updates the meters anyway. Otherwise the
 			// last data is processed again at once.
-			if ((LVMeteringSettings.RefreshMode)settings[2].Value != LVMeteringSettings.RefreshMode.ContinuousRefresh)
+			if ((LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value != LVMeteringSettings.RefreshMode.ContinuousRefresh)
 			{
 				this.UpdateData(this.lastAcquisition);
 			}
@@ -971,7 +971,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			this.tableLayout.ResumeLayout();
 			
 			// Synchronize with settings
-			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[3].Value).Clone();
+			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.MeterPosition].Value).Clone();
 			for (int row = 0; row < meterPositions.Length; row++)
 			{
 				for (int col = 0; col < meterPositions[row].Length; col++)
@@ -998,7 +998,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			}
 			// Writing Settings[3] raises its SettingChanged event, which OnLoad routes to
 			// ReorganizeMeters.
-			BrimeVex.GetApp().Module.Settings[3].Value = meterPositions.Clone();
+			BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.MeterPosition].Value = meterPositions.Clone();
 		}
 		
 		/// <summary>
@@ -1008,7 +1008,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		{
 			// Rebuilds the grid from Settings[3]. Every meter is removed first, then added at the
 			// cell holding its tag.
-			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[3].Value).Clone();
+			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.MeterPosition].Value).Clone();
 			ArrayList temp = new ArrayList();
 			// Removal runs backwards so that RemoveAt does not shift the indexes still to be
 			// visited.
@@ -1254,7 +1254,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			{
 				// Setting 3 holds the tag grid. Any change to it, including the one from
 				// SwitchMeters, relayouts the grid.
-				case 3:
+				case (int)LVMeteringSettings.Setting.MeterPosition:
 					ReorganizeMeters();
 					break;
 			}
@@ -1269,7 +1269,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		{
 			LVModule module = BrimeVex.GetApp().Module;
 			LVMeteringSettings settings = (LVMeteringSettings)module.Settings;
-			LVSetting metersPosition = settings[3];
+			LVSetting metersPosition = settings[LVMeteringSettings.Setting.MeterPosition];
 			// Subscribed before the meters are initialized, so later changes to the tag grid move
 			// the meters.
 			metersPosition.SettingChanged += new EventHandler(OnSettingsChanged);
@@ -1335,7 +1335,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			meter.UpdateMode();
 			// As after the MODE button: the data table and the shown value follow the new mode.
 			BrimeVex.GetApp().SendSettingsForDataTableChanged();
-			if ((LVMeteringSettings.RefreshMode)settings[2].Value != LVMeteringSettings.RefreshMode.ContinuousRefresh)
+			if ((LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value != LVMeteringSettings.RefreshMode.ContinuousRefresh)
 			{
 				this.UpdateData(this.lastAcquisition);
 			}
