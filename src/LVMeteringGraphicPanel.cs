@@ -182,16 +182,16 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			// Setting 4 is the sampling window choice, mapped to cycle counts: 0 gives 16, 1 gives
 			// 8, 2 gives 2. Any other value leaves the controller's count as it is.
-			int samplingWindow = (int)BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
+			LVEmsGlobal.SamplingWindow samplingWindow = (LVEmsGlobal.SamplingWindow)BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.SamplingWindow].Value;
 			switch (samplingWindow)
 			{
-				case 2:
+				case LVEmsGlobal.SamplingWindow._2Cycles:
 					controller.SetNbCycles(2);
 					break;
-				case 1:
+				case LVEmsGlobal.SamplingWindow._8Cycles:
 					controller.SetNbCycles(8);
 					break;
-				case 0:
+				case LVEmsGlobal.SamplingWindow.Extended:
 					controller.SetNbCycles(16);
 					break;
 			}
