@@ -165,7 +165,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					meter.AnalogRange = Meter.Range.Unipolar;					
 				}
 				// As after a meter button: symbols only for type 6 in bipolar range.
-				meter.ShowSymbols(meterType.MeterTypeID == 6 && meter.AnalogRange == Meter.Range.Bipolar);
+				meter.ShowSymbols(meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWERFACTOR && meter.AnalogRange == Meter.Range.Bipolar);
 
 				// Only active meters have their required inputs sent to the controller, using the
 				// loop counter as the metering slot.
@@ -262,7 +262,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 					// Type 3, function 16 reads 0 unless analog input 6 is a current input and
 					// input 7 is a voltage input. This is the same pairing that ActivatePm checks.
-					if ((meterType.MeterTypeID == 3) 
+					if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER) 
 						&& (meterType.GetCurrentFunction().FunctionID == 16)
 						&& (!((aiTypes[6] == LVEmsGlobal.AITypeEnum.CURRENT || aiTypes[6] == LVEmsGlobal.AITypeEnum.CURRENT10) &&
 						(aiTypes[7] == LVEmsGlobal.AITypeEnum.VOLTAGE || aiTypes[7] == LVEmsGlobal.AITypeEnum.VOLTAGE10))))
@@ -645,28 +645,28 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					LVMeterType mType = (LVMeterType)settings[indexSetting + 2].Value;
 					
 					//-- MeterType T&Pm
-					if ( (mType.MeterTypeID == 3 &&
+					if ( (mType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER &&
 						mType.Functions.CurrentFunctionID == 16) 
 						||
-						(mType.MeterTypeID == 10 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.TORQUE &&
 						mType.Functions.CurrentFunctionID == 7) 
 						||	
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 6)
 						||   
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 5)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 4)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 0)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 1)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 2)
 						)
 					{
@@ -720,22 +720,22 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					settings[index + 3].Value = meter.Active;
 					// Types 8 and 9 accumulate over time, so switching the meter on or off clears
 					// the value and its time base.
-					if ((meterType.MeterTypeID == 8) ||
-						(meterType.MeterTypeID == 9))
+					if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.ENERGY) ||
+						(meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.REACTIVEPOWERINTEGRAL))
 					{
 						meter.Value = 0;
 						MeteringData.SetTimeReset(meterNumber, true);
 					}
 					break;
 				case ButtonTypeEnum.MODE:
-					if ((meterType.MeterTypeID == 8) ||
-						(meterType.MeterTypeID == 9))
+					if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.ENERGY) ||
+						(meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.REACTIVEPOWERINTEGRAL))
 					{
 						//-- For t and cos in time, reset if the mode changed
 						meter.Value = 0;
 						MeteringData.SetTimeReset(meterNumber, true);
 					}
-					else if (meterType.MeterTypeID == 10)
+					else if (meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.TORQUE)
 					{
 						//-- For the t ans cos
 						if (meter.Modes.CurrentMode == Resources.Translation.Strings.LKEY_9)
@@ -746,7 +746,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 								Resources.Translation.Strings.MsgTorqueCompensatedTitle);
 						}
 					}
-					else if ((meterType.MeterTypeID == 3) 
+					else if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER) 
 						&& (meterType.Functions.CurrentFunctionID == 16)
 						&& (meter.Modes.CurrentMode == Resources.Translation.Strings.LKEY_9))
 					{
@@ -766,7 +766,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			// Symbols are shown only for type 6 in bipolar range. The check runs after every
 			// button, so it also covers a range change.
-			if (meterType.MeterTypeID == 6 && meter.AnalogRange == Meter.Range.Bipolar)
+			if (meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWERFACTOR && meter.AnalogRange == Meter.Range.Bipolar)
 			{
 				meter.ShowSymbols(true);
 			}
@@ -776,7 +776,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			}
 
 			// Changing a type 10, function 7 meter spreads its mode to the other T&Pm meters.
-			if ((meterType.MeterTypeID == 10) 
+			if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.TORQUE) 
 				&& (meterType.Functions.CurrentFunctionID == 7))
 			{
 				//-- Synchronize Mode between the two modes
@@ -859,25 +859,25 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					LVMeterType mType = (LVMeterType)settings[indexSetting + 2].Value;
 					
 					//-- MeterType T&Pm
-					if ( (mType.MeterTypeID == 3 &&
+					if ( (mType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER &&
 						mType.Functions.CurrentFunctionID == 16) 
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 6)
 						||   
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 5)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 4)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 0)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 1)
 						||
-						(mType.MeterTypeID == 4 &&
+						(mType.MeterTypeID == (int)LVEmsGlobal.MeterType.EFFICIENCY &&
 						mType.Functions.CurrentFunctionID == 2)			
 						)
 					{
