@@ -107,7 +107,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				index = 6 + (i * 5); 
 
 				//-- Position
-				settingId = index + 1;
+				settingId = index + (int)BrimeVexSettings.MeterSetting.Position;
 				// The grid cell is taken from the stored position, not from i. After a drag and
 				// drop, block i can sit in any cell.
 				location = (Point)settings[settingId].Value;
@@ -122,7 +122,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				meter.MeterName = ((LVEmsGlobal.MeterName)settings[settingId].Value).ToString();
 
 				//-- MeterType
-				settingId = index + 2;
+				settingId = index + (int)BrimeVexSettings.MeterSetting.Type;
 				meterType = (LVMeterType)settings[settingId].Value;
 				meter.MeterFunction = meterType.GetCurrentFunction().Name;		
 				meter.Description = meterType.GetCurrentFunction().Label;
@@ -139,7 +139,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					// This must happen before the active flag is read below, so such a meter
 					// always ends up inactive.
 					EnableMeter(meterNumber, false);
-					settings[index+3].Value = false;
+					settings[index + (int)BrimeVexSettings.MeterSetting.On].Value = false;
 				}
 				else
 				{
@@ -147,13 +147,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				}
 
 				//-- MeterActive
-				settingId = index + 3;
+				settingId = index + (int)BrimeVexSettings.MeterSetting.On;
 				// Reads the active flag after the mode check, so it sees the false written just
 				// above.
 				meter.Active = (bool)settings[settingId].Value;
 
 				//-- MeterRange
-				settingId = index + 4;
+				settingId = index + (int)BrimeVexSettings.MeterSetting.Center_0;
 				// The range setting is stored as a bool: true is Bipolar, false is Unipolar.
 				// OnMeterSettingChanged writes it the same way.
 				if ((bool)settings[settingId].Value)
@@ -247,7 +247,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			for (meterIndex = 0; meterIndex < (this.NbRow * this.NbColumn); meterIndex++)
 			{
 				index = 6 + (meterIndex * 5);			
-				settingId = index + 3;
+				settingId = index + (int)BrimeVexSettings.MeterSetting.On;
 
 				// Setting +3 is the active flag. Inactive meters keep their last displayed value.
 				if ((bool)settings[settingId].Value)
@@ -257,7 +257,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					int meterNumber = (int)settings[settingId].Value;
 									
 					//-- MeterType
-					settingId = index + 2;
+					settingId = index + (int)BrimeVexSettings.MeterSetting.Type;
 					meterType = (LVMeterEmsType)settings[settingId].Value;
 
 					// Type 3, function 16 reads 0 unless analog input 6 is a current input and
@@ -283,7 +283,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						value = -9999;
 
 					//-- Position
-					settingId = index + 1;
+					settingId = index + (int)BrimeVexSettings.MeterSetting.Position;
 					location = (Point)settings[settingId].Value;
 									
 					meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
@@ -586,14 +586,14 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				}
 			}
 
-			Point tmp = (Point)settings[index[id1] + 1].Value;
-			Point firstPosition = new Point(tmp.X,((Point)settings[index[id1] + 1].Value).Y);
-			Point tmp2 = (Point)settings[index[id2] + 1].Value;
-			Point secondPosition = new Point(tmp2.X,((Point)settings[index[id2] + 1].Value).Y);
+			Point tmp = (Point)settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value;
+			Point firstPosition = new Point(tmp.X,((Point)settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value).Y);
+			Point tmp2 = (Point)settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value;
+			Point secondPosition = new Point(tmp2.X,((Point)settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value).Y);
 
 			// Written after both old values are read, so neither position is lost.
-			settings[index[id1] + 1].Value = secondPosition;
-			settings[index[id2] + 1].Value = firstPosition;
+			settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value = secondPosition;
+			settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value = firstPosition;
 
 
 		}
@@ -612,7 +612,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
 			for (i = 0; i < 18; i++)
 			{
-				Point tmp = (Point)settings[index+1].Value;
+				Point tmp = (Point)settings[index + (int)BrimeVexSettings.MeterSetting.Position].Value;
 				if (tmp == pos)
 				{
 					return index;
@@ -642,7 +642,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					position.Y = this.TableLayout.GetRow(meter);
 
 					int indexSetting = SettingIndexFromPos(position);
-					LVMeterType mType = (LVMeterType)settings[indexSetting + 2].Value;
+					LVMeterType mType = (LVMeterType)settings[indexSetting + (int)BrimeVexSettings.MeterSetting.Type].Value;
 					
 					//-- MeterType T&Pm
 					if ( (mType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER &&
@@ -673,7 +673,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						meter.Modes.CurrentModeIndex = refMeter.Modes.CurrentModeIndex;
 						mType.Functions.GetCurrentFunction().CurrentModeIndex = refMeter.Modes.CurrentModeIndex;
 						// The type is written back to the setting so the new mode index is stored.
-						settings[indexSetting + 2].Value = mType;
+						settings[indexSetting + (int)BrimeVexSettings.MeterSetting.Type].Value = mType;
 						meter.UpdateMode();
 					}
 				}
@@ -697,7 +697,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			position.X = this.TableLayout.GetColumn(meter);
 			position.Y = this.TableLayout.GetRow(meter);
 			index = SettingIndexFromPos(position);
-			meterType = (LVMeterType)settings[index + 2].Value;
+			meterType = (LVMeterType)settings[index + (int)BrimeVexSettings.MeterSetting.Type].Value;
 			// The integer of the name enum. MeteringData.SetTimeReset takes it as the meter
 			// number.
 			meterNumber = (int)settings[index].Value;
@@ -717,7 +717,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				}
 					return;
 				case ButtonTypeEnum.LEFTSMALL:
-					settings[index + 3].Value = meter.Active;
+					settings[index + (int)BrimeVexSettings.MeterSetting.On].Value = meter.Active;
 					// Types 8 and 9 accumulate over time, so switching the meter on or off clears
 					// the value and its time base.
 					if ((meterType.MeterTypeID == (int)LVEmsGlobal.MeterType.ENERGY) ||
@@ -760,7 +760,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				case ButtonTypeEnum.MODERANGE:
 					// true is stored for Bipolar, which matches how InitializeMeters reads it
 					// back.
-					settings[index + 4].Value = meter.AnalogRange == Meter.Range.Unipolar ? false : true;
+					settings[index + (int)BrimeVexSettings.MeterSetting.Center_0].Value = meter.AnalogRange == Meter.Range.Unipolar ? false : true;
 					break;
 			}
 
@@ -789,7 +789,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			app.SendSettingsForDataTableChanged();
 			meterType.GetCurrentFunction().Modes = meter.Modes;
 
-			settings[index + 2].Value = meterType;
+			settings[index + (int)BrimeVexSettings.MeterSetting.Type].Value = meterType;
 			
 			// In continuous refresh, the next acquisition updates the meters anyway. Otherwise the
 			// last data is processed again at once.
@@ -856,7 +856,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 					position.Y = this.TableLayout.GetRow(meter);
 
 					int indexSetting = SettingIndexFromPos(position);
-					LVMeterType mType = (LVMeterType)settings[indexSetting + 2].Value;
+					LVMeterType mType = (LVMeterType)settings[indexSetting + (int)BrimeVexSettings.MeterSetting.Type].Value;
 					
 					//-- MeterType T&Pm
 					if ( (mType.MeterTypeID == (int)LVEmsGlobal.MeterType.POWER &&
@@ -1071,7 +1071,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 						// meterPositions[row][col] with i.
 						if (tag == name)
 						{
-							int positionSettingId = index[i] + 1;
+							int positionSettingId = index[i] + (int)BrimeVexSettings.MeterSetting.Position;
 							// The Point is stored as (column, row), the order that
 							// GetControlFromPosition takes.
 							settings[positionSettingId].Value = new Point(col, row);
@@ -1329,9 +1329,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			position.X = TableLayout.GetColumn(meter);
 			position.Y = TableLayout.GetRow(meter);
 			indexSetting = SettingIndexFromPos(position);
-			meterType = (LVMeterType)settings[indexSetting + 2].Value;
+			meterType = (LVMeterType)settings[indexSetting + (int)BrimeVexSettings.MeterSetting.Type].Value;
 			meterType.GetCurrentFunction().Modes = meter.Modes;
-			settings[indexSetting + 2].Value = meterType;
+			settings[indexSetting + (int)BrimeVexSettings.MeterSetting.Type].Value = meterType;
 			meter.UpdateMode();
 			// As after the MODE button: the data table and the shown value follow the new mode.
 			BrimeVex.GetApp().SendSettingsForDataTableChanged();
@@ -1352,7 +1352,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// meterID is the block number. For example, meterID 3 gives block 21 and position
 			// setting 22.
 			int index = 6 + (meterID * 5);  
-			Point location = (Point)settings[index + 1].Value;
+			Point location = (Point)settings[index + (int)BrimeVexSettings.MeterSetting.Position].Value;
 
 			Meter meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
 			meter.EnableMeter(enable);
