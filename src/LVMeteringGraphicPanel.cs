@@ -104,7 +104,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			{				
 				// Base setting of block i. For example, i = 17 gives 91, the last block, so there
 				// are 18 blocks in the 3 × 6 grid.
-				index = 6 + (i * 5); 
+				index = BrimeVexSettings.BASE_METER_M1_SETTING + (i * 5); 
 
 				//-- Position
 				settingId = index + (int)BrimeVexSettings.MeterSetting.Position;
@@ -246,7 +246,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// passed to CalculateCurrentFunction.
 			for (meterIndex = 0; meterIndex < (this.NbRow * this.NbColumn); meterIndex++)
 			{
-				index = 6 + (meterIndex * 5);			
+				index = BrimeVexSettings.BASE_METER_M1_SETTING + (meterIndex * 5);			
 				settingId = index + (int)BrimeVexSettings.MeterSetting.On;
 
 				// Setting +3 is the active flag. Inactive meters keep their last displayed value.
@@ -530,24 +530,24 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			int id2 = 0;
 
 			// The base setting of each of the 18 blocks, in block order: 6 + 5 × i.
-			index[0] = 6;
-			index[1] = 11;
-			index[2] = 16;
-			index[3] = 21;
-			index[4] = 26;
-			index[5] = 31;
-			index[6] = 36;
-			index[7] = 41;
-			index[8] = 46;
-			index[9] = 51;
-			index[10] = 56;
-			index[11] = 61;
-			index[12] = 66;
-			index[13] = 71;
-			index[14] = 76;
-			index[15] = 81;
-			index[16] = 86;
-			index[17] = 91;
+			index[0] = BrimeVexSettings.BASE_METER_M1_SETTING;
+			index[1] = BrimeVexSettings.BASE_METER_M2_SETTING;
+			index[2] = BrimeVexSettings.BASE_METER_M3_SETTING;
+			index[3] = BrimeVexSettings.BASE_METER_M4_SETTING;
+			index[4] = BrimeVexSettings.BASE_METER_M5_SETTING;
+			index[5] = BrimeVexSettings.BASE_METER_M6_SETTING;
+			index[6] = BrimeVexSettings.BASE_METER_M7_SETTING;
+			index[7] = BrimeVexSettings.BASE_METER_M8_SETTING;
+			index[8] = BrimeVexSettings.BASE_METER_M9_SETTING;
+			index[9] = BrimeVexSettings.BASE_METER_M10_SETTING;
+			index[10] = BrimeVexSettings.BASE_METER_M11_SETTING;
+			index[11] = BrimeVexSettings.BASE_METER_M12_SETTING;
+			index[12] = BrimeVexSettings.BASE_METER_M13_SETTING;
+			index[13] = BrimeVexSettings.BASE_METER_M14_SETTING;
+			index[14] = BrimeVexSettings.BASE_METER_M15_SETTING;
+			index[15] = BrimeVexSettings.BASE_METER_M16_SETTING;
+			index[16] = BrimeVexSettings.BASE_METER_M17_SETTING;
+			index[17] = BrimeVexSettings.BASE_METER_M18_SETTING;
 
 			name[0] = ((LVEmsGlobal.MeterName)settings[index[0]].Value).ToString();
 			name[1] = ((LVEmsGlobal.MeterName)settings[index[1]].Value).ToString();
@@ -607,7 +607,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		public int SettingIndexFromPos(Point pos)
 		{
 			int i = 0;
-			int index = 6;
+			int index = BrimeVexSettings.BASE_METER_M1_SETTING;
 			LVMeteringSettings settings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
 			for (i = 0; i < 18; i++)
@@ -1039,24 +1039,24 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			int[] index = new int[18];
 			// Maps tag to block. This order is not block order. For example, tag 3 maps to block
 			// 66 and tag 4 to block 21.
-			index[0] = 6;
-			index[1] = 11;
-			index[2] = 16;
-			index[3] = 66;
-			index[4] = 21;
-			index[5] = 81;
-			index[6] = 26;
-			index[7] = 31;
-			index[8] = 36;
-			index[9] = 71;
-			index[10] = 41;
-			index[11] = 86;
-			index[12] = 46;
-			index[13] = 51;
-			index[14] = 56;
-			index[15] = 76;
-			index[16] = 61;
-			index[17] = 91;
+			index[0] = BrimeVexSettings.BASE_METER_M1_SETTING;
+			index[1] = BrimeVexSettings.BASE_METER_M2_SETTING;
+			index[2] = BrimeVexSettings.BASE_METER_M3_SETTING;
+			index[3] = BrimeVexSettings.BASE_METER_M13_SETTING;
+			index[4] = BrimeVexSettings.BASE_METER_M4_SETTING;
+			index[5] = BrimeVexSettings.BASE_METER_M16_SETTING;
+			index[6] = BrimeVexSettings.BASE_METER_M5_SETTING;
+			index[7] = BrimeVexSettings.BASE_METER_M6_SETTING;
+			index[8] = BrimeVexSettings.BASE_METER_M7_SETTING;
+			index[9] = BrimeVexSettings.BASE_METER_M14_SETTING;
+			index[10] = BrimeVexSettings.BASE_METER_M8_SETTING;
+			index[11] = BrimeVexSettings.BASE_METER_M17_SETTING;
+			index[12] = BrimeVexSettings.BASE_METER_M9_SETTING;
+			index[13] = BrimeVexSettings.BASE_METER_M10_SETTING;
+			index[14] = BrimeVexSettings.BASE_METER_M11_SETTING;
+			index[15] = BrimeVexSettings.BASE_METER_M15_SETTING;
+			index[16] = BrimeVexSettings.BASE_METER_M12_SETTING;
+			index[17] = BrimeVexSettings.BASE_METER_M18_SETTING;
 
 			for (int i = 0; i < 18; i++)
 			{
@@ -1351,7 +1351,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVCommonSettings settings = BrimeVex.GetApp().Module.Settings;
 			// meterID is the block number. For example, meterID 3 gives block 21 and position
 			// setting 22.
-			int index = 6 + (meterID * 5);  
+			int index = BrimeVexSettings.BASE_METER_M1_SETTING + (meterID * 5);  
 			Point location = (Point)settings[index + (int)BrimeVexSettings.MeterSetting.Position].Value;
 
 			Meter meter = (Meter)this.TableLayout.GetControlFromPosition(location.X, location.Y);
