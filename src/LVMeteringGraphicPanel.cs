@@ -947,10 +947,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// <param name="control2">Second control to switch.</param>
 		private void SwitchMeters(Control control1, Control control2)
 		{
-			int indexX = -1;
-			int indexY = -1;
-			int nextIndexX = -1;
-			int nextIndexY = -1;
+			int tag1Row = -1;
+			int tag1Col = -1;
+			int tag2Row = -1;
+			int tag2Col = -1;
 
 			// Switch
 			this.tableLayout.SuspendLayout();
@@ -978,23 +978,23 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				{
 					if (meterPositions[row][col] == (int)control1.Tag)
 					{
-						indexX = row;
-						indexY = col;
+						tag1Row = row;
+						tag1Col = col;
 					}
 					if (meterPositions[row][col] == (int)control2.Tag)
 					{
-						nextIndexX = row;
-						nextIndexY = col;
+						tag2Row = row;
+						tag2Col = col;
 					}
 				}
 			}
 			// The tags are exchanged only when both are found. Otherwise the array is stored back
 			// unchanged.
-			if (indexX >= 0 && indexY >= 0 && nextIndexX >= 0 && nextIndexY >= 0)
+			if (tag1Row >= 0 && tag1Col >= 0 && tag2Row >= 0 && tag2Col >= 0)
 			{
-				int temp = meterPositions[indexX][indexY];
-				meterPositions[indexX][indexY] = meterPositions[nextIndexX][nextIndexY];
-				meterPositions[nextIndexX][nextIndexY] = temp;
+				int temp = meterPositions[tag1Row][tag1Col];
+				meterPositions[tag1Row][tag1Col] = meterPositions[tag2Row][tag2Col];
+				meterPositions[tag2Row][tag2Col] = temp;
 			}
 			// Writing Settings[3] raises its SettingChanged event, which OnLoad routes to
 			// ReorganizeMeters.
