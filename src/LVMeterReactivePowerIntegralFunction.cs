@@ -157,9 +157,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Get the current mode of the function:
 			int val = GetCurrentFunction().Modes.GetCurrentModeInt();
 
-			// Sign checking is turned on only when global setting 2 holds the value 2; any other
-			// value turns it off.
-			bool checkSign = ((int)globalSettings[2].Value == 2 ? true : false); 
+			// checkSign is on only while the refresh mode is ContinuousRefresh.
+			bool checkSign = ((LVMeteringSettings.RefreshMode)globalSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh ? true : false); 
 
 			// Calculate the selected function using the selected input data to give the resulting output value:
 			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,val,meterIndex,checkSign);

@@ -161,9 +161,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVModule module = BrimeVex.GetApp().Module;
             LVCommonSettings settings = module.Settings;
             int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
-            // Settings entry 2 is read as an int, and only the value 2 turns switch4 on. A
-            // different boxed type at that entry would make the cast throw.
-            bool switch4 = (int)settings[2].Value == 2;
+            // switch4 is on only while the refresh mode is ContinuousRefresh.
+            bool switch4 = (LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
             // inputData must be a MeteringData, or the cast throws InvalidCastException.
             return ((MeteringData)inputData).CalculEnergy(CurrentFunctionIndex, modeType, meterIndex, switch4);
         }
