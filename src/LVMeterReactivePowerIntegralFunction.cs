@@ -157,11 +157,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Get the current mode of the function:
 			int val = GetCurrentFunction().Modes.GetCurrentModeInt();
 
-			// checkSign is on only while the refresh mode is ContinuousRefresh.
-			bool checkSign = ((LVMeteringSettings.RefreshMode)globalSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh ? true : false); 
+			bool continuousRefresh = (LVMeteringSettings.RefreshMode)globalSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
 
 			// Calculate the selected function using the selected input data to give the resulting output value:
-			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,val,meterIndex,checkSign);
+			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,val,meterIndex,continuousRefresh);
 		}
 
 	}

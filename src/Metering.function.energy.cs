@@ -161,10 +161,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
             LVModule module = BrimeVex.GetApp().Module;
             LVCommonSettings settings = module.Settings;
             int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
-            // switch4 is on only while the refresh mode is ContinuousRefresh.
-            bool switch4 = (LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
+            bool continuousRefresh = (LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
             // inputData must be a MeteringData, or the cast throws InvalidCastException.
-            return ((MeteringData)inputData).CalculEnergy(CurrentFunctionIndex, modeType, meterIndex, switch4);
+            return ((MeteringData)inputData).CalculEnergy(CurrentFunctionIndex, modeType, meterIndex, continuousRefresh);
         }
         #endregion
     }
