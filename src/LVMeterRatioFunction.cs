@@ -101,10 +101,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		public override double CalculateCurrentFunction(int meterIndex, object inputData)
 		{
 			// Get the current mode of the function:
-			int val = GetCurrentFunction().Modes.GetCurrentModeInt();
+			int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
 			
 			// Calculate the selected function using the selected input data to give the resulting output value:
-			return 	((MeteringData)inputData).CalculRatio(CurrentFunctionID,val);
+			return 	((MeteringData)inputData).CalculRatio(CurrentFunctionID,currentModeIndex);
 			
 		}
 		

@@ -155,12 +155,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVCommonSettings globalSettings = BrimeVex.GetApp().Module.Settings;
 			
 			// Get the current mode of the function:
-			int val = GetCurrentFunction().Modes.GetCurrentModeInt();
+			int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
 
 			bool continuousRefresh = (LVMeteringSettings.RefreshMode)globalSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
 
 			// Calculate the selected function using the selected input data to give the resulting output value:
-			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,val,meterIndex,continuousRefresh);
+			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,currentModeIndex,meterIndex,continuousRefresh);
 		}
 
 	}

@@ -111,8 +111,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
             // The units setting is read from the module form. That form must be an
             // LVMeteringModuleForm, or the cast throws.
             int unitsType = ((LVMeteringModuleForm)module.ModuleForm).UnitsType;
-            int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
-            return ((MeteringData)inputData).CalculEfficiency(CurrentFunctionIndex, modeType, unitsType);
+            int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
+            return ((MeteringData)inputData).CalculEfficiency(CurrentFunctionIndex, currentModeIndex, unitsType);
         }
         #endregion
     }

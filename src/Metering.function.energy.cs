@@ -160,10 +160,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             LVModule module = BrimeVex.GetApp().Module;
             LVCommonSettings settings = module.Settings;
-            int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
+            int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
             bool continuousRefresh = (LVMeteringSettings.RefreshMode)settings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
             // inputData must be a MeteringData, or the cast throws InvalidCastException.
-            return ((MeteringData)inputData).CalculEnergy(CurrentFunctionIndex, modeType, meterIndex, continuousRefresh);
+            return ((MeteringData)inputData).CalculEnergy(CurrentFunctionIndex, currentModeIndex, meterIndex, continuousRefresh);
         }
         #endregion
     }

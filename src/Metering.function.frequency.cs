@@ -147,9 +147,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// Frequency is derived from it, for example 10 cycles counted in 1000 samples at 10000
 			// Hz gives 100 Hz.
 			float sampleFrequency = daq.GetSampleFrequency(0);            
-            int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
+            int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
             // The ID is passed, not the index, to match GetRequiredInputs.
-            return ((MeteringData)inputData).CalculFrequency(CurrentFunctionID, modeType, sampleFrequency);
+            return ((MeteringData)inputData).CalculFrequency(CurrentFunctionID, currentModeIndex, sampleFrequency);
         }
 
         #endregion

@@ -101,8 +101,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
         {
             // There is no extra setting, so the result depends only on the function index and the
             // selected mode.
-            int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
-            return ((MeteringData)inputData).CalculImpedance(CurrentFunctionIndex, modeType);
+            int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
+            return ((MeteringData)inputData).CalculImpedance(CurrentFunctionIndex, currentModeIndex);
         }
 
         #endregion

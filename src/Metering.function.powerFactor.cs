@@ -206,8 +206,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// GetTokenForInputs functionIndex.</param>
         public override double CalculateCurrentFunction(int meterIndex, object inputData)
         {
-            int modeType = GetCurrentFunction().Modes.GetCurrentModeInt();
-            return ((MeteringData)inputData).CalculPowerFactor(CurrentFunctionIndex, modeType);
+            int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
+            return ((MeteringData)inputData).CalculPowerFactor(CurrentFunctionIndex, currentModeIndex);
         }
         #endregion
     }
