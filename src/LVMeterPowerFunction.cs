@@ -201,12 +201,12 @@ namespace RaltaLia.GarmeTec.BrimeVex {
 		/// </summary>
 		public override double CalculateCurrentFunction(int meterIndex, object inputData) {
 
-			LVModule m = BrimeVex.GetApp().Module;
-			LVMeteringModuleForm f = (LVMeteringModuleForm)m.ModuleForm;
-			int u = f.UnitsType;
+			LVModule module = BrimeVex.GetApp().Module;
+			LVMeteringModuleForm moduleForm = (LVMeteringModuleForm)module.ModuleForm;
+			int unitsType = moduleForm.UnitsType;
 
 			int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
-			return ((MeteringData)inputData).CalculPower(CurrentFunctionIndex, currentModeIndex, u);
+			return ((MeteringData)inputData).CalculPower(CurrentFunctionIndex, currentModeIndex, unitsType);
 		}
 
 	}
