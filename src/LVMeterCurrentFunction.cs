@@ -42,9 +42,9 @@ namespace RaltaLia.GarmeTec.BrimeVex {
 		/// Window 0 uses the _Ex coupling modes and windows 1 and 2 the plain ones. Any other value
 		/// leaves the function list empty.
 		/// </summary>
-		public LVMeterCurrentFunction(int sw) {
-			SamplingWindow = sw;
-			switch( sw ) {
+		public LVMeterCurrentFunction(int samplingWindow) {
+			SamplingWindow = samplingWindow;
+			switch( samplingWindow ) {
 				case 1:
 				case 2:
 					#region ADD_FUNCTIONS

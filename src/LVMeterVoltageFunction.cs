@@ -44,9 +44,9 @@ namespace RaltaLia.GarmeTec.BrimeVex {
     /// For window 0 the coupling entries use the _Ex modes; for windows 1 and 2 they use the plain
     /// ones. Any other value adds no functions at all, so the meter is left with an empty list.
     /// </summary>
-    public LVMeterVoltageFunction(int sw) {
-      SamplingWindow = sw;
-      switch( sw ) {
+    public LVMeterVoltageFunction(int samplingWindow) {
+      SamplingWindow = samplingWindow;
+      switch( samplingWindow ) {
         case 1:
         case 2:
           #region ADD_FUNCTIONS

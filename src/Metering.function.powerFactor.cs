@@ -39,10 +39,10 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// <summary>
 		/// PowerFactor Constructor
 		/// </summary>
-        public LVMeterPowerFactorFunction( int sw )
+        public LVMeterPowerFactorFunction( int samplingWindow )
         {
-            SamplingWindow = sw;
-            switch( sw )
+            SamplingWindow = samplingWindow;
+            switch( samplingWindow )
             {
                 case 1:
                 case 2:
@@ -83,7 +83,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
                     this.AddFunction(Strings.LKEY_91 + " (E4,I4) 3~", 15, new MeterModePowerFactorEI());
                     CurrentFunctionIndex = 0;
                     break;            
-                // Any other sw registers no functions. CurrentFunctionIndex is then never set, and
+                // Any other samplingWindow registers no functions. CurrentFunctionIndex is then never set, and
                 // GetFunctionFromIndex in Clone has nothing to return.
                 default :
                     break;
@@ -98,7 +98,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// </summary>
         public override LVMeterFunction Clone()
         {
-            // Clone always uses the sw constructor, even when the source came from the default
+            // Clone always uses the samplingWindow constructor, even when the source came from the default
             // one. The copy's mode types can then differ from the source's, but the mode set is
             // replaced next anyway.
             LVMeterPowerFactorFunction func = new LVMeterPowerFactorFunction( SamplingWindow );
