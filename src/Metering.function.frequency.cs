@@ -121,9 +121,9 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// The constructor rebuilds only the first eight functions, so any extra functions from
 			// position 8 onward are copied across. This must happen before the current index is
 			// restored, or that index may point past the end of the list.
-			for(int fct = 8; fct < Functions.Length;fct ++)
+			for(int i = 8; i < Functions.Length;i ++)
 			{
-				func.AddFunction( GetFunctionFromIndex(fct) );
+				func.AddFunction( GetFunctionFromIndex(i) );
 			}
             func.Labels = Labels;
             func.CurrentFunctionIndex = CurrentFunctionIndex;
