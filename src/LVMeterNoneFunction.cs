@@ -31,7 +31,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			LVMeterNoneFunction clone = new LVMeterNoneFunction();
 			clone.Labels = this.Labels;
 			clone.CurrentFunctionIndex = this.CurrentFunctionIndex;
-			clone.GetCurrentFunction().Modes = (ValueModes)GetCurrentFunction().Modes.Clone();
+			clone.GetCurrentFunction().Modes = GetCurrentFunction().Modes.Clone();
 
 			return clone;
 		}
