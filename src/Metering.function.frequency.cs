@@ -6,7 +6,7 @@ using RaltaLia.GarmeTec.LVEmsCommon;
 namespace RaltaLia.GarmeTec.BrimeVex
 {
     /// <summary>
-    /// Metering functionIndex for the metering frequency functionIndex, Hz.
+    /// Metering function for the metering frequency function, Hz.
     /// </summary>
     public class LVMeterFrequencyFunction : LVMeterEmsFunction
     {
@@ -33,7 +33,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		int module9063Index;
 
 		/// <summary>
-		/// RemoveAIFunctions the functions those depends on the DAC inputs.
+		/// Removes the functions that depend on the DAC inputs.
 		/// </summary>
 		public override void RemoveAIFunctions()
 		{
@@ -48,7 +48,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         #region Methods.
 
         /// <summary>
-        /// Gets the required for functionIndex processing.
+        /// Gets the required for function processing.
         /// </summary>
         public override ArrayList GetRequiredInputs()
         {
@@ -113,7 +113,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 		
         /// <summary>
-        /// Duplicates the current metering functionIndex.
+        /// Duplicates the current metering function.
         /// </summary>
         public override LVMeterFunction Clone()
         {
@@ -133,11 +133,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 
         /// <summary>
-        /// This functionIndex MUST calculate the value attached to the current functionIndex using the provided input data.
+        /// This function MUST calculate the value attached to the current function using the provided input data.
         /// </summary>
         /// <param name="meterIndex">Index of the meter.</param>
         /// <param name="inputData">The input data is the object that was returned by the 
-        /// GetTokenForInputs functionIndex.</param>
+        /// GetTokenForInputs function.</param>
         public override double CalculateCurrentFunction(int meterIndex, object inputData)
         {
             LVModule module = BrimeVex.GetApp().Module;

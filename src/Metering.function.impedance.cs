@@ -41,7 +41,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         #region Methods.
 
         /// <summary>
-        /// Gets the required for functionIndex processing.
+        /// Gets the required for function processing.
         /// </summary>
         public override ArrayList GetRequiredInputs()
         {
@@ -79,7 +79,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 
         /// <summary>
-        /// Duplicates the current metering functionIndex.
+        /// Duplicates the current metering function.
         /// </summary>
         public override LVMeterFunction Clone()
         {
@@ -92,11 +92,11 @@ namespace RaltaLia.GarmeTec.BrimeVex
         }
 
         /// <summary>
-        /// This function MUST calculate the value attached to the current functionIndex using the provided input data.
+        /// This function MUST calculate the value attached to the current function using the provided input data.
         /// </summary>
         /// <param name="meterIndex">Index of the meter.</param>
         /// <param name="inputData">The input data is the object that was returned by the 
-        /// GetTokenForInputs functionIndex.</param>
+        /// GetTokenForInputs function.</param>
         public override double CalculateCurrentFunction(int meterIndex, object inputData)
         {
             // There is no extra setting, so the result depends only on the function index and the
