@@ -151,13 +151,13 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		
 		public override double CalculateCurrentFunction(int meterIndex, object inputData)
 		{	
-			// Get the global settings:
-			LVCommonSettings globalSettings = BrimeVex.GetApp().Module.Settings;
+			// Get the module settings:
+			LVCommonSettings moduleSettings = BrimeVex.GetApp().Module.Settings;
 			
 			// Get the current mode of the function:
 			int currentModeIndex = GetCurrentFunction().Modes.GetCurrentModeInt();
 
-			bool continuousRefresh = (LVMeteringSettings.RefreshMode)globalSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
+			bool continuousRefresh = (LVMeteringSettings.RefreshMode)moduleSettings[(int)LVMeteringSettings.Setting.RefreshMode].Value == LVMeteringSettings.RefreshMode.ContinuousRefresh;
 
 			// Calculate the selected function using the selected input data to give the resulting output value:
 			return ((MeteringData)inputData).CalculReactivePowerIntegral(CurrentFunctionIndex,currentModeIndex,meterIndex,continuousRefresh);
