@@ -743,7 +743,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void OnClose(object sender, FormClosingEventArgs e)
 		{
-			LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+			LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 			mf.MeteringSettingsMenuItem = false;
 
 			// Closing by the user goes through Cancel, so unsaved edits are discarded.
@@ -819,7 +819,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void OnCancelButtonClick(object sender, System.EventArgs e)
 		{
-			LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+			LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 			// ReloadSettings discards every edit since the last save, which happens on show, Apply
 			// or OK.
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
@@ -846,7 +846,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		private void OnApplyButtonClick(object sender, System.EventArgs e)
 		{
             // ApplyChanges runs first so the main form applies the settings just saved.
-            LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+            LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 			ApplyChanges();
 		    mf.ApplySetting();
 		}
@@ -866,7 +866,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void ApplyChanges()
 		{
-			LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+			LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 			LVMeteringSettings activeSettings = (LVMeteringSettings)BrimeVex.GetApp().Module.Settings;
 
 			int m = BrimeVexSettings.BASE_METER_M1_SETTING + ((int)meterComboBox.SelectedItem * 5);
@@ -1018,7 +1018,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 			// VisibleChanged fires on hide as well. Work is done only when the form is shown.
 			if (Visible)
 			{
-				mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+				mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 				if (mf == null)
 				{
 					return;
@@ -1186,7 +1186,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void RefreshAIFunctionTypes(int[] types)
 		{
-            LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+            LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
 			LVModule activeModule = BrimeVex.GetApp().Module;
 			LVMeteringSettings activeSettings = (LVMeteringSettings)activeModule.Settings;
 			int m = 0;
@@ -1508,7 +1508,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		{
             BrimeVexModule activeModule = BrimeVex.GetApp().Module;
             BrimeVexSettings activeSettings = (BrimeVexSettings)activeModule.Settings;
-            LVMeteringModuleForm mf = (LVMeteringModuleForm)((LVApp)BrimeVex.GetApp()).MainForm;
+            LVMeteringModuleForm mf = (LVMeteringModuleForm)BrimeVex.GetApp().MainForm;
             LVMeterEmsType newMeterTorque = null;
             string functionName;
             // Resource strings are read in the selected language so function names match those
