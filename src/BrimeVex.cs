@@ -166,12 +166,12 @@ namespace RaltaLia.GarmeTec.BrimeVex
             }
         }
 
-        public BrimeVex(BrimeVexModule MeteringModule, string uri, string ahMainWnd, int index) : base((IFactory) Activator.GetObject(typeof(IFactory), uri), ahMainWnd)
+        public BrimeVex(BrimeVexModule meteringModule, string uri, string ahMainWnd, int index) : base((IFactory) Activator.GetObject(typeof(IFactory), uri), ahMainWnd)
         {
-            InitRemoteService(typeof(BrimeVex), typeof(BrimeVexFactory), MeteringModule.ClientPort);
+            InitRemoteService(typeof(BrimeVex), typeof(BrimeVexFactory), meteringModule.ClientPort);
             this.instance = index;
-            this.mMainForm = MeteringModule.ModuleForm;
-            this.module = MeteringModule;
+            this.mMainForm = meteringModule.ModuleForm;
+            this.module = meteringModule;
             MeteringType = base.GetType();
             this.mSettings = new BrimeVexAppSettings();
             this.mMainForm.Closed += new EventHandler(this.OnMainFormClosing);

@@ -157,8 +157,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
                 // AssignSettingsToValues writes.
                 for (int i = 0; i < 4; i++)
                 {
-                    meteringForm.MeteringLayoutForm.SetNbColsLayoutLayout(i, meteringDeserialize.NbColsLayout[i]);
-                    meteringForm.MeteringLayoutForm.SetNbRowsLayoutLayout(i, meteringDeserialize.NbRowsLayout[i]);
+                    meteringForm.MeteringLayoutForm.SetNbColsLayout(i, meteringDeserialize.NbColsLayout[i]);
+                    meteringForm.MeteringLayoutForm.SetNbRowsLayout(i, meteringDeserialize.NbRowsLayout[i]);
                     meteringForm.MeteringLayoutForm.SetMeterPositionLayout(i, meteringDeserialize.MeterPositionLayout[i]);
                 }
                 meterGraphic.TableLayout.ResumeLayout();

@@ -164,7 +164,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// <summary>
         /// Writes both copies for the same reason as SetMeterPositionLayout.
         /// </summary>
-        public void SetNbColsLayoutLayout(int index, int value)
+        public void SetNbColsLayout(int index, int value)
         {
             nbColsLayout[index] = value;
             tempNbColsLayout[index] = value;
@@ -181,7 +181,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
         /// <summary>
         /// Writes both copies for the same reason as SetMeterPositionLayout.
         /// </summary>
-        public void SetNbRowsLayoutLayout(int index, int value)
+        public void SetNbRowsLayout(int index, int value)
         {
             nbRowsLayout[index] = value;
             tempNbRowsLayout[index] = value;
