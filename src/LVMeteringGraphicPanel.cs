@@ -586,10 +586,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 				}
 			}
 
-			Point tmp = (Point)settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value;
-			Point firstPosition = new Point(tmp.X,((Point)settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value).Y);
-			Point tmp2 = (Point)settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value;
-			Point secondPosition = new Point(tmp2.X,((Point)settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value).Y);
+			Point firstPosition = (Point)settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value;
+			Point secondPosition = (Point)settings[index[id2] + (int)BrimeVexSettings.MeterSetting.Position].Value;
 
 			// Written after both old values are read, so neither position is lost.
 			settings[index[id1] + (int)BrimeVexSettings.MeterSetting.Position].Value = secondPosition;
@@ -1006,23 +1004,23 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void ReorganizeMeters()
 		{
-			// Rebuilds the grid from Settings[3]. Every meter is removed first, then added at the
+			// Rebuilds the grid from the meter position setting. Every meter is removed first, then added at the
 			// cell holding its tag.
 			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.MeterPosition].Value).Clone();
-			ArrayList temp = new ArrayList();
+			ArrayList removedControls = new ArrayList();
 			// Removal runs backwards so that RemoveAt does not shift the indexes still to be
 			// visited.
 			for (int i = tableLayout.Controls.Count - 1; i >= 0; i--)
 			{
-				temp.Add(tableLayout.Controls[i]);
+				removedControls.Add(tableLayout.Controls[i]);
 				tableLayout.Controls.RemoveAt(i);
 			}
-			for (int i = 0; i < temp.Count;i++)
+			for (int i = 0; i < removedControls.Count;i++)
 			{
-				Point location = GetSpecificMeter(meterPositions, (int)((Meter)temp[i]).Tag);
+				Point location = GetSpecificMeter(meterPositions, (int)((Meter)removedControls[i]).Tag);
 				// GetSpecificMeter returns (row, col) in X and Y, so Y is passed as the column and
 				// X as the row.
-				tableLayout.Controls.Add((Meter)temp[i], location.Y, location.X);
+				tableLayout.Controls.Add((Meter)removedControls[i], location.Y, location.X);
 			}
 			this.SyncSettingsWithLayout(meterPositions);
 		}

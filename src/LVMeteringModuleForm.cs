@@ -810,7 +810,7 @@ namespace RaltaLia.GarmeTec.BrimeVex
 
         #endregion Méthodes
 
-        #region InitileializeComponent
+        #region InitializeComponent
 
         /// <summary>
         /// Méthode pour la prise en charge du concepteur - ne modifiez pas
