@@ -1004,8 +1004,8 @@ namespace RaltaLia.GarmeTec.BrimeVex
 		/// </summary>
 		private void ReorganizeMeters()
 		{
-			// Rebuilds the grid from the meter position setting. Every meter is removed first, then added at the
-			// cell holding its tag.
+			// Rebuilds the grid from the meter position setting. Every meter is removed first, then
+			// added at the cell holding its tag.
 			int[][] meterPositions = (int[][])((int[][])BrimeVex.GetApp().Module.Settings[(int)LVMeteringSettings.Setting.MeterPosition].Value).Clone();
 			ArrayList removedControls = new ArrayList();
 			// Removal runs backwards so that RemoveAt does not shift the indexes still to be
